@@ -250,7 +250,7 @@ void Awake()
             PlayerPrefs.SetString("DailyPuzzleWordIndexes", string.Join(",", foundPuzzleWordIndexes.Distinct().Select(x => x.ToString()).ToArray()));
             PlayerPrefs.SetString("DailyPuzzleExtraWord", string.Join(",", LevelManager.instance.foundExtraWords.ToArray()));
         }
-        else if (LevelManager.instance.puzzleType == LevelManager.PuzzleType.Puzzle)
+        else if (LevelManager.instance.puzzleType == LevelManager.PuzzleType.RegularPuzzle)
         {
             PlayerPrefs.SetInt("PuzzleIndexToSave", currentPuzzleIndex);
             PuzzleIndexToSave = currentPuzzleIndex;
@@ -304,7 +304,7 @@ void Awake()
             LevelManager.instance.foundExtraWords = PlayerPrefs.GetString("DailyPuzzleExtraWord", string.Empty).Split(new string[] { "," },
               StringSplitOptions.RemoveEmptyEntries).ToList();
         }
-        else if (LevelManager.instance.puzzleType == LevelManager.PuzzleType.Puzzle)
+        else if (LevelManager.instance.puzzleType == LevelManager.PuzzleType.RegularPuzzle)
         {
             PuzzleIndexToSave = PlayerPrefs.GetInt("PuzzleIndexToSave", -1);
             if (PuzzleIndexToSave == -1)
@@ -338,7 +338,7 @@ void Awake()
         {
             PuzzleIndexToSave = PlayerPrefs.GetInt("DailyPuzzleIndexToSave", -1);
         }
-        else if (LevelManager.instance.puzzleType == LevelManager.PuzzleType.Puzzle)
+        else if (LevelManager.instance.puzzleType == LevelManager.PuzzleType.RegularPuzzle)
         {
             PuzzleIndexToSave = PlayerPrefs.GetInt("PuzzleIndexToSave", -1);
         }

@@ -1625,7 +1625,7 @@ level.puzzleLevel == "washington1")
                     yield return StartCoroutine(PopulateWordInPuzzleAfterHint(index));
                 }
             }
-            yield return StartCoroutine(RandomHintController.instance.setCurrentCreditForRandomHint());
+            yield return StartCoroutine(setCurrentCreditForHint());
         }
         RandomHintController.instance.RandomHintButton.enabled = true;
         FirebaseAnalytics.LogEvent("ce_booster_hint_click");

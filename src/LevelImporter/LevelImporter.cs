@@ -280,6 +280,7 @@ namespace LevelImporter
                 }
                 string newletters = new string(lettersarray);
                 newPuzzle.LettersInPuzzle = newletters;
+                gamepuzzles.Add(newPuzzle);
 
 
                 index++;
@@ -372,6 +373,7 @@ namespace LevelImporter
                 }
                 string newletters = new string(lettersarray);
                 newPuzzle.LettersInPuzzle = newletters;
+                gamepuzzles.Add(newPuzzle);
 
 
                 index++;
@@ -498,6 +500,7 @@ namespace LevelImporter
                 }
                 string newletters = new string(lettersarray);
                 newPuzzle.LettersInPuzzle = newletters;
+                gamepuzzles.Add(newPuzzle);
 
                 index++;
             }

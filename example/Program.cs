@@ -1,0 +1,137 @@
+// The host program of Kelime Gezmece: loads a scene, runs the frame loop on the simulated clock
+// and reads typed commands from standard input (see README).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+        Console.OutputEncoding = Encoding.UTF8;
+        string scene = "Loader";
+        string data = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "KelimeGezmece");
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--data")
+                data = args[++i];
+            else
+                scene = args[i];
+        }
+        Directory.CreateDirectory(data);
+        Application.persistentDataPath = System.IO.Path.GetFullPath(data);
+        Scenes.Register();
+        if (!Host.SceneBuilders.ContainsKey(scene))
+        {
+            Console.WriteLine("unknown scene " + scene + "; scenes: " + string.Join(", ", Host.SceneBuilders.Keys));
+            return 2;
+        }
+        Host.SceneBuilders[scene]();
+        Host.Step();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+                continue;
+            Console.WriteLine("> " + line);
+            if (line == "quit")
+                break;
+            try
+            {
+                Run(line);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + e.Message);
+            }
+        }
+        Host.Quit();
+        return 0;
+    }
+
+    static void Run(string line)
+    {
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string rest = line.Substring(words[0].Length).Trim();
+        switch (words[0])
+        {
+            case "wait":
+                Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                return;
+            case "show":
+                Show.Print(words.Length > 1 ? Path(words[1]) : null);
+                return;
+            case "click":
+                if (!Pointer.Click(Path(words[1])))
+                    Console.WriteLine("nothing to click at " + words[1]);
+                break;
+            case "drag":
+                var path = words.Skip(1).Select(Path).ToList();
+                Pointer.Down(path[0], Vector2.zero);
+                foreach (var go in path.Skip(1))
+                    Pointer.Enter(go);
+                Pointer.Up(path[path.Count - 1], Vector2.zero);
+                break;
+            case "down":
+            case "enter":
+            case "up":
+                var target = Path(words[1]);
+                var pos = words.Length > 3 ? new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)) : (Vector2)target.transform.position;
+                if (words[0] == "down") Pointer.Down(target, pos);
+                else if (words[0] == "enter") Pointer.Enter(target);
+                else Pointer.Up(target, pos);
+                break;
+            case "type":
+                Path(words[1]).GetComponent<InputField>().text = rest.Substring(words[1].Length).Trim();
+                break;
+            case "key":
+                Host.ReleaseKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                break;
+            case "send":
+                var obj = Path(words[1]);
+                string args = words.Length > 3 ? string.Join(" ", words.Skip(3)) : null;
+                var mb = obj.GetComponents<MonoBehaviour>().First(m => m.GetType().GetMethods(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Any(x => x.Name == words[2]));
+                SceneBuilder.Call(mb.GetType(), words[2], args);
+                break;
+            case "gui":
+                Host.PressGui(rest);
+                break;
+            case "pause":
+                Host.Pause(true);
+                break;
+            case "resume":
+                Host.Pause(false);
+                break;
+            case "scene":
+                UnityEngine.SceneManagement.SceneManager.LoadScene(words[1]);
+                break;
+            default:
+                Console.WriteLine("unknown command " + words[0]);
+                return;
+        }
+        Host.Step();
+    }
+
+    // "A/B/C" from a root, or the name (or the end of a path) of any live object, active ones first.
+    public static GameObject Path(string path)
+    {
+        var all = SceneBuilder.AllObjects().ToList();
+        var found = all.Where(g => FullPath(g) == path || FullPath(g).EndsWith("/" + path)).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
+        if (found == null)
+            throw new Exception("no object at " + path);
+        return found;
+    }
+
+    public static string FullPath(GameObject go)
+    {
+        return go.transform.parent == null ? go.name : FullPath(go.transform.parent.gameObject) + "/" + go.name;
+    }
+}

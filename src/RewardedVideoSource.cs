@@ -1,0 +1,7 @@
+public enum RewardedVideoSource
+{
+    InGame,
+    WatchPanel,
+    FinishPuzzle2X,
+    DailyGift2X
+}

@@ -1,0 +1,6 @@
+public enum SwipeDirection
+{
+    None,
+    Horizontal,
+    Vertical
+}

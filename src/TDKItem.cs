@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class TDKItem
+{
+    public string key;
+    public string value;
+}

@@ -1,0 +1,67 @@
+// Stand-in for Unity's UnityEvent and UnityAction (UnityEngine.Events), written for this project from its callers.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    public class UnityEvent
+    {
+        List<UnityAction> calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            calls.RemoveAll(c => c == call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            calls.Clear();
+        }
+
+        public void Invoke()
+        {
+            foreach (var call in calls.ToArray())
+            {
+                call();
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0>
+    {
+        List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            calls.RemoveAll(c => c == call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            calls.Clear();
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (var call in calls.ToArray())
+            {
+                call(arg0);
+            }
+        }
+    }
+}

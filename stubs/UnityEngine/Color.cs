@@ -1,0 +1,239 @@
+// Stand-in for the Unity engine's Color, Color32 and ColorUtility (UnityEngine), written for this project from its callers.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public struct Color
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public Color(float r, float g, float b) : this(r, g, b, 1f)
+        {
+        }
+
+        public static Color white { get { return new Color(1, 1, 1, 1); } }
+        public static Color black { get { return new Color(0, 0, 0, 1); } }
+        public static Color clear { get { return new Color(0, 0, 0, 0); } }
+        public static Color red { get { return new Color(1, 0, 0, 1); } }
+        public static Color green { get { return new Color(0, 1, 0, 1); } }
+        public static Color blue { get { return new Color(0, 0, 1, 1); } }
+        public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f, 1); } }
+        public static Color cyan { get { return new Color(0, 1, 1, 1); } }
+        public static Color magenta { get { return new Color(1, 0, 1, 1); } }
+        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
+        public static Color grey { get { return gray; } }
+
+        public static Color Lerp(Color a, Color b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+        }
+
+        public static void RGBToHSV(Color rgb, out float H, out float S, out float V)
+        {
+            float max = Math.Max(rgb.r, Math.Max(rgb.g, rgb.b));
+            float min = Math.Min(rgb.r, Math.Min(rgb.g, rgb.b));
+            float d = max - min;
+            V = max;
+            S = max > 0 ? d / max : 0;
+            if (d <= 0)
+            {
+                H = 0;
+                return;
+            }
+            float h;
+            if (max == rgb.r)
+            {
+                h = (rgb.g - rgb.b) / d;
+            }
+            else if (max == rgb.g)
+            {
+                h = 2 + (rgb.b - rgb.r) / d;
+            }
+            else
+            {
+                h = 4 + (rgb.r - rgb.g) / d;
+            }
+            h /= 6f;
+            H = h < 0 ? h + 1 : h;
+        }
+
+        public static Color HSVToRGB(float H, float S, float V)
+        {
+            if (S <= 0)
+            {
+                return new Color(V, V, V);
+            }
+            float h = (H - (float)Math.Floor(H)) * 6f;
+            int i = (int)Math.Floor(h) % 6;
+            float f = h - (float)Math.Floor(h);
+            float p = V * (1 - S);
+            float q = V * (1 - S * f);
+            float t = V * (1 - S * (1 - f));
+            switch (i)
+            {
+                case 0: return new Color(V, t, p);
+                case 1: return new Color(q, V, p);
+                case 2: return new Color(p, V, t);
+                case 3: return new Color(p, q, V);
+                case 4: return new Color(t, p, V);
+                default: return new Color(V, p, q);
+            }
+        }
+
+        public static Color HSVToRGB(float H, float S, float V, bool hdr)
+        {
+            return HSVToRGB(H, S, V);
+        }
+
+        public static Color operator *(Color c, float d) { return new Color(c.r * d, c.g * d, c.b * d, c.a * d); }
+        public static Color operator *(Color x, Color y) { return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a); }
+        public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
+        public static Color operator -(Color x, Color y) { return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a); }
+        public static bool operator ==(Color x, Color y)
+        {
+            return Math.Abs(x.r - y.r) < 1e-5f && Math.Abs(x.g - y.g) < 1e-5f && Math.Abs(x.b - y.b) < 1e-5f && Math.Abs(x.a - y.a) < 1e-5f;
+        }
+        public static bool operator !=(Color x, Color y) { return !(x == y); }
+
+        public static implicit operator Color(Color32 c)
+        {
+            return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+        }
+
+        public override bool Equals(object other) { return other is Color c && this == c; }
+        public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+        }
+    }
+
+    public struct Color32
+    {
+        public byte r;
+        public byte g;
+        public byte b;
+        public byte a;
+
+        public Color32(byte r, byte g, byte b, byte a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public static implicit operator Color32(Color c)
+        {
+            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
+        }
+
+        internal static byte ToByte(float f)
+        {
+            return (byte)Math.Round(Mathf.Clamp01(f) * 255f);
+        }
+
+        public override string ToString()
+        {
+            return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a);
+        }
+    }
+
+    public static class ColorUtility
+    {
+        public static bool TryParseHtmlString(string htmlString, out Color color)
+        {
+            color = new Color(0, 0, 0, 1);
+            if (string.IsNullOrEmpty(htmlString))
+            {
+                return false;
+            }
+            if (!htmlString.StartsWith("#"))
+            {
+                return TryNamed(htmlString.ToLowerInvariant(), out color);
+            }
+            string hex = htmlString.Substring(1);
+            if (hex.Length == 3 || hex.Length == 4)
+            {
+                string wide = string.Empty;
+                foreach (char ch in hex)
+                {
+                    wide += new string(ch, 2);
+                }
+                hex = wide;
+            }
+            if (hex.Length != 6 && hex.Length != 8)
+            {
+                return false;
+            }
+            uint v;
+            if (!uint.TryParse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v))
+            {
+                return false;
+            }
+            if (hex.Length == 6)
+            {
+                v = (v << 8) | 0xFF;
+            }
+            color = new Color32((byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v);
+            return true;
+        }
+
+        static bool TryNamed(string name, out Color color)
+        {
+            string hex;
+            switch (name)
+            {
+                case "red": hex = "#FF0000"; break;
+                case "cyan": case "aqua": hex = "#00FFFF"; break;
+                case "blue": hex = "#0000FF"; break;
+                case "darkblue": hex = "#0000A0"; break;
+                case "lightblue": hex = "#ADD8E6"; break;
+                case "purple": hex = "#800080"; break;
+                case "yellow": hex = "#FFFF00"; break;
+                case "lime": hex = "#00FF00"; break;
+                case "fuchsia": case "magenta": hex = "#FF00FF"; break;
+                case "white": hex = "#FFFFFF"; break;
+                case "silver": hex = "#C0C0C0"; break;
+                case "grey": case "gray": hex = "#808080"; break;
+                case "black": hex = "#000000"; break;
+                case "orange": hex = "#FFA500"; break;
+                case "brown": hex = "#A52A2A"; break;
+                case "maroon": hex = "#800000"; break;
+                case "green": hex = "#008000"; break;
+                case "olive": hex = "#808000"; break;
+                case "navy": hex = "#000080"; break;
+                case "teal": hex = "#008080"; break;
+                default:
+                    color = new Color(0, 0, 0, 1);
+                    return false;
+            }
+            return TryParseHtmlString(hex, out color);
+        }
+
+        public static string ToHtmlStringRGB(Color color)
+        {
+            Color32 c = color;
+            return string.Format("{0:X2}{1:X2}{2:X2}", c.r, c.g, c.b);
+        }
+
+        public static string ToHtmlStringRGBA(Color color)
+        {
+            Color32 c = color;
+            return string.Format("{0:X2}{1:X2}{2:X2}{3:X2}", c.r, c.g, c.b, c.a);
+        }
+    }
+}
