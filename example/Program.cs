@@ -120,14 +120,23 @@ public static class Program
         Host.Step();
     }
 
-    // "A/B/C" from a root, or the name (or the end of a path) of any live object, active ones first.
+    // "A/B/C" from a root, or from any live object named A (active ones first); a number picks a child by index.
     public static GameObject Path(string path)
     {
-        var all = SceneBuilder.AllObjects().ToList();
-        var found = all.Where(g => FullPath(g) == path || FullPath(g).EndsWith("/" + path)).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
-        if (found == null)
-            throw new Exception("no object at " + path);
-        return found;
+        var segments = path.Split('/');
+        foreach (var start in SceneBuilder.AllObjects().Where(g => g.name == segments[0]).OrderBy(g => g.activeInHierarchy ? 0 : 1))
+        {
+            Transform t = start.transform;
+            foreach (var s in segments.Skip(1))
+            {
+                if (t == null)
+                    break;
+                t = t.Find(s) ?? (int.TryParse(s, out int i) && i < t.childCount ? t.GetChild(i) : null);
+            }
+            if (t != null)
+                return t.gameObject;
+        }
+        throw new Exception("no object at " + path);
     }
 
     public static string FullPath(GameObject go)

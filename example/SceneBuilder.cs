@@ -144,7 +144,7 @@ public static class SceneBuilder
     }
 
     // Fills every empty object field of the scripts under these roots with the object named after it,
-    // made under the script's own object when the outline has none.
+    // made under the script's own object when the outline has none; empty lists and strings start empty, as Unity's serializer leaves them.
     public static void Wire(params GameObject[] roots)
     {
         Wire(new GameObject[0], roots);
@@ -166,7 +166,9 @@ public static class SceneBuilder
                 foreach (var f in mb.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
                 {
                     Type ft = f.FieldType;
-                    if (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+                    if (f.GetValue(mb) == null && (ft == typeof(string) || (ft.IsArray && ft.GetArrayRank() == 1) || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))))
+                        f.SetValue(mb, ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+                    if ((ft.IsArray && ft.GetArrayRank() == 1) || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
                     {
                         Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
                         if (!IsObject(et) || (f.GetValue(mb) is IList l && l.Count > 0))

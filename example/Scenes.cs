@@ -13,6 +13,7 @@ public static partial class Scenes
     {
         Host.SceneBuilders["Loader"] = LoaderScene;
         Host.SceneBuilders["Main"] = MainScene;
+        RegisterTools();
     }
 
     static void LoaderScene()

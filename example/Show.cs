@@ -14,7 +14,8 @@ public static class Show
         else
             foreach (var root in Host.Roots().Where(r => !r.name.StartsWith("~") && r.name != "Prefabs"))
                 Print(root.transform, 0);
-        foreach (var label in Host.GuiLabels)
+        if (at == null || at.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod("OnGUI", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance) != null))
+            foreach (var label in Host.GuiLabels)
             Console.WriteLine("gui: " + label);
     }
 

@@ -32,6 +32,8 @@ public class LeanTween : MonoBehaviour
     {
         if (runner == null)
         {
+            // A missing runner means a fresh world: tweens of the old one are dropped.
+            tweens.Clear();
             GameObject go = new GameObject("~LeanTween");
             DontDestroyOnLoad(go);
             runner = go.AddComponent<LeanTween>();
