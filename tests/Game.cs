@@ -10,9 +10,10 @@ public static class Game
         return dir;
     }
 
-    public static string Run(string data, string commands, string scene = "Main")
+    // options: more start options (e.g. "--web HOST=127.0.0.1:PORT"); env: environment variables of the host process.
+    public static string Run(string data, string commands, string scene = "Main", string options = "", IDictionary<string, string> env = null)
     {
-        var psi = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "example.dll")}\" {scene} --data \"{data}\"")
+        var psi = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "example.dll")}\" {scene} --data \"{data}\" {options}")
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
@@ -20,6 +21,8 @@ public static class Game
             UseShellExecute = false,
             WorkingDirectory = AppContext.BaseDirectory,
         };
+        foreach (var e in env ?? new Dictionary<string, string>())
+            psi.Environment[e.Key] = e.Value;
         using var p = Process.Start(psi);
         var output = p.StandardOutput.ReadToEndAsync();
         var error = p.StandardError.ReadToEndAsync();
@@ -37,6 +40,8 @@ public static class Game
         if (i < 0)
             return string.Empty;
         string rest = output.Substring(i + command.Length + 3);
+        if (rest.StartsWith("> "))
+            return string.Empty;
         int next = rest.IndexOf("\n> ");
         return next < 0 ? rest : rest.Substring(0, next + 1);
     }
