@@ -22,6 +22,11 @@ public static class Program
         {
             if (args[i] == "--data")
                 data = args[++i];
+            else if (args[i] == "--web")
+            {
+                string[] map = args[++i].Split('=');
+                Host.WebHosts[map[0]] = map[1];
+            }
             else
                 scene = args[i];
         }
@@ -70,7 +75,7 @@ public static class Program
                 Show.Print(words.Length > 1 ? Path(words[1]) : null);
                 return;
             case "click":
-                if (!Pointer.Click(Path(words[1])))
+                if (!Visible(Path(words[1])) || !Pointer.Click(Path(words[1])))
                     Console.WriteLine("nothing to click at " + words[1]);
                 break;
             case "drag":
@@ -90,7 +95,7 @@ public static class Program
                 else Pointer.Up(target, pos);
                 break;
             case "type":
-                Path(words[1]).GetComponent<InputField>().text = rest.Substring(words[1].Length).Trim();
+                Path(words[1]).GetComponent<InputField>().text = rest.Substring(words[1].Length).Trim().Replace("\\n", "\n");
                 break;
             case "key":
                 Host.ReleaseKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
@@ -137,6 +142,15 @@ public static class Program
                 return t.gameObject;
         }
         throw new Exception("no object at " + path);
+    }
+
+    // A pointer reaches only what is drawn: nothing scaled to zero on the way up.
+    static bool Visible(GameObject go)
+    {
+        for (var t = go.transform; t != null; t = t.parent)
+            if (t.localScale.x == 0 || t.localScale.y == 0)
+                return false;
+        return true;
     }
 
     public static string FullPath(GameObject go)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's AudioClip and AudioSource (UnityEngine), written for this project from its callers.
-// Nothing is heard: a source only keeps what it plays and for how long (a placeholder clip lasts one second).
+// Nothing is heard: a source only keeps whether it is playing (a placeholder clip lasts one second).
 
 namespace UnityEngine
 {
@@ -13,10 +13,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1f;
-        public float pitch = 1f;
-        public bool mute;
-        public bool playOnAwake = true;
-        public AudioClip lastPlayed;
         double startTime = -1;
         double endTime = -1;
 
@@ -38,25 +34,13 @@ namespace UnityEngine
             }
             startTime = Time.time + delay;
             endTime = startTime + clip.length;
-            lastPlayed = clip;
         }
 
         public void PlayOneShot(AudioClip oneShot)
         {
-            lastPlayed = oneShot;
-        }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale)
-        {
-            lastPlayed = oneShot;
         }
 
         public void Stop()
-        {
-            startTime = -1;
-        }
-
-        public void Pause()
         {
             startTime = -1;
         }

@@ -26,14 +26,8 @@ namespace UnityEngine
         public static Color white { get { return new Color(1, 1, 1, 1); } }
         public static Color black { get { return new Color(0, 0, 0, 1); } }
         public static Color clear { get { return new Color(0, 0, 0, 0); } }
-        public static Color red { get { return new Color(1, 0, 0, 1); } }
-        public static Color green { get { return new Color(0, 1, 0, 1); } }
-        public static Color blue { get { return new Color(0, 0, 1, 1); } }
-        public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f, 1); } }
-        public static Color cyan { get { return new Color(0, 1, 1, 1); } }
         public static Color magenta { get { return new Color(1, 0, 1, 1); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
-        public static Color grey { get { return gray; } }
 
         public static Color Lerp(Color a, Color b, float t)
         {
@@ -163,7 +157,7 @@ namespace UnityEngine
             }
             if (!htmlString.StartsWith("#"))
             {
-                return TryNamed(htmlString.ToLowerInvariant(), out color);
+                return false;
             }
             string hex = htmlString.Substring(1);
             if (hex.Length == 3 || hex.Length == 4)
@@ -192,48 +186,10 @@ namespace UnityEngine
             return true;
         }
 
-        static bool TryNamed(string name, out Color color)
-        {
-            string hex;
-            switch (name)
-            {
-                case "red": hex = "#FF0000"; break;
-                case "cyan": case "aqua": hex = "#00FFFF"; break;
-                case "blue": hex = "#0000FF"; break;
-                case "darkblue": hex = "#0000A0"; break;
-                case "lightblue": hex = "#ADD8E6"; break;
-                case "purple": hex = "#800080"; break;
-                case "yellow": hex = "#FFFF00"; break;
-                case "lime": hex = "#00FF00"; break;
-                case "fuchsia": case "magenta": hex = "#FF00FF"; break;
-                case "white": hex = "#FFFFFF"; break;
-                case "silver": hex = "#C0C0C0"; break;
-                case "grey": case "gray": hex = "#808080"; break;
-                case "black": hex = "#000000"; break;
-                case "orange": hex = "#FFA500"; break;
-                case "brown": hex = "#A52A2A"; break;
-                case "maroon": hex = "#800000"; break;
-                case "green": hex = "#008000"; break;
-                case "olive": hex = "#808000"; break;
-                case "navy": hex = "#000080"; break;
-                case "teal": hex = "#008080"; break;
-                default:
-                    color = new Color(0, 0, 0, 1);
-                    return false;
-            }
-            return TryParseHtmlString(hex, out color);
-        }
-
         public static string ToHtmlStringRGB(Color color)
         {
             Color32 c = color;
             return string.Format("{0:X2}{1:X2}{2:X2}", c.r, c.g, c.b);
-        }
-
-        public static string ToHtmlStringRGBA(Color color)
-        {
-            Color32 c = color;
-            return string.Format("{0:X2}{1:X2}{2:X2}{3:X2}", c.r, c.g, c.b, c.a);
         }
     }
 }

@@ -45,12 +45,10 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public Component GetComponent(System.Type type) { return go.GetComponent(type); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -82,18 +80,8 @@ namespace UnityEngine
         }
     }
 
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
-    }
-
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode;
-        public float scaleFactor = 1f;
-        public int sortingOrder;
     }
 
     public class CanvasGroup : Behaviour
@@ -107,9 +95,6 @@ namespace UnityEngine
     // Screen-space UI without rendering: screen and world points are the same.
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
-        public Color backgroundColor = Color.black;
-
         public static Camera main
         {
             get
@@ -136,11 +121,6 @@ namespace UnityEngine
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return position;
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
         {
             return position;
         }

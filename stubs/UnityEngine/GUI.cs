@@ -12,19 +12,12 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static Color color = Color.white;
-
         public static void Label(Rect position, string text)
         {
             Host.GuiLabels.Add(text);
         }
 
         public static void Label(Rect position, string text, GUIStyle style)
-        {
-            Host.GuiLabels.Add(text);
-        }
-
-        public static void Box(Rect position, string text)
         {
             Host.GuiLabels.Add(text);
         }

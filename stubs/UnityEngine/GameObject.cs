@@ -18,7 +18,6 @@ namespace UnityEngine
         internal bool dontDestroyOnLoad;
         internal bool isAsset;
         string tagValue = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object")
         {
@@ -73,13 +72,13 @@ namespace UnityEngine
                 Transform t = transform;
                 while (true)
                 {
-                    if (!t.gameObject.activeSelfValue)
+                    if (!t.gameObject.activeSelfValue || t.gameObject.isAsset)
                     {
                         return false;
                     }
                     if (t.parentValue == null)
                     {
-                        return !t.gameObject.isAsset;
+                        return true;
                     }
                     t = t.parentValue;
                 }
@@ -141,18 +140,6 @@ namespace UnityEngine
             foreach (Component c in components)
             {
                 if (!c.destroyed && type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
                 {
                     return c;
                 }
@@ -228,16 +215,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> found = new List<T>();
-            for (Transform t = transform; t != null; t = t.parentValue)
-            {
-                found.AddRange(t.gameObject.GetComponents<T>());
-            }
-            return found.ToArray();
-        }
-
         // Calls the named method on every MonoBehaviour of this object (a coroutine method is started).
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -289,31 +266,6 @@ namespace UnityEngine
                     if (ps.Length == 0 || (ps.Length == 1 && (value == null || ps[0].ParameterType.IsInstanceOfType(value))))
                     {
                         return m;
-                    }
-                }
-            }
-            return null;
-        }
-
-        public static GameObject Find(string name)
-        {
-            string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-            foreach (GameObject go in Host.objects.ToArray())
-            {
-                if (go.destroyed || !go.activeInHierarchy || go.name != parts[0])
-                {
-                    continue;
-                }
-                if (parts.Length == 1)
-                {
-                    return go;
-                }
-                if (go.transform.parentValue == null)
-                {
-                    Transform t = go.transform.Find(parts[1]);
-                    if (t != null && t.gameObject.activeInHierarchy)
-                    {
-                        return t.gameObject;
                     }
                 }
             }

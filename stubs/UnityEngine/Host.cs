@@ -31,7 +31,6 @@ namespace UnityEngine
         internal static bool building;
 
         internal static double time;
-        internal static double unscaledTime;
         internal static double realtime;
         internal static float deltaTime;
         internal static float unscaledDeltaTime;
@@ -59,7 +58,6 @@ namespace UnityEngine
             unscaledDeltaTime = FrameTime;
             deltaTime = FrameTime * timeScale;
             time += deltaTime;
-            unscaledTime += FrameTime;
             realtime += FrameTime;
             HashSet<KeyCode> released = pendingKeysUp;
             pendingKeysUp = keysUp;
@@ -291,7 +289,7 @@ namespace UnityEngine
             keysUp.Clear();
             pendingKeysUp.Clear();
             pressedGui = null;
-            time = unscaledTime = realtime = 0;
+            time = realtime = 0;
             deltaTime = unscaledDeltaTime = 0;
             timeScale = 1f;
             frameCount = 0;
@@ -767,11 +765,9 @@ namespace UnityEngine
     {
         public static float time { get { return (float)Host.time; } }
         public static float deltaTime { get { return Host.deltaTime; } }
-        public static float unscaledTime { get { return (float)Host.unscaledTime; } }
         public static float unscaledDeltaTime { get { return Host.unscaledDeltaTime; } }
         public static float realtimeSinceStartup { get { return (float)Host.realtime; } }
         public static int frameCount { get { return Host.frameCount; } }
-        public static float fixedDeltaTime = 0.02f;
 
         public static float timeScale
         {
@@ -783,40 +779,15 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        Alpha0 = 48,
-        Alpha1 = 49,
-        Alpha2 = 50,
-        Alpha3 = 51,
-        A = 97,
-        D = 100,
-        S = 115,
-        W = 119,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        Menu = 319,
-        Mouse0 = 323
+        Escape = 27
     }
 
-    // Keys are released by the host (Host.ReleaseKey): up and down during the next frame only.
+    // Keys are released by the host (Host.ReleaseKey): up during the next frame only.
     public static class Input
     {
         public static bool multiTouchEnabled = true;
 
         public static bool GetKeyUp(KeyCode key) { return Host.keysUp.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return Host.keysUp.Contains(key); }
-        public static bool GetKey(KeyCode key) { return false; }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static int touchCount { get { return 0; } }
     }
 
     public static class Screen
@@ -824,6 +795,5 @@ namespace UnityEngine
         public static int width { get { return 1080; } }
         public static int height { get { return 1920; } }
         public static float dpi { get { return 480f; } }
-        public static Rect safeArea { get { return new Rect(0, 0, width, height); } }
     }
 }

@@ -15,10 +15,8 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) { Write(null, string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogError(object message, Object context) { Write("Error: ", message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
         public static void LogException(Exception exception) { Write("Exception: ", exception); }
         public static void LogException(Exception exception, Object context) { Write("Exception: ", exception); }
 
@@ -65,14 +63,8 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        Android = 11
     }
 
     public static class Application
@@ -99,12 +91,9 @@ namespace UnityEngine
         }
 
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static string version { get { return "1.0"; } }
         public static string identifier { get { return "com.example.kelimegezmece"; } }
         public static NetworkReachability internetReachability { get { return Host.InternetReachability; } }
-        public static int targetFrameRate = -1;
 
         public static void OpenURL(string url)
         {
@@ -135,10 +124,6 @@ namespace UnityEngine
                 return id;
             }
         }
-
-        public static string deviceModel { get { return "Stand-in Android device"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
-        public static string operatingSystem { get { return "Android OS (stand-in)"; } }
     }
 
     // Plain stand-in for the Android side: each call is printed, values are defaults.
@@ -155,17 +140,6 @@ namespace UnityEngine
         {
             Console.WriteLine("Android: " + className + "." + fieldName);
             return Make<T>(fieldName);
-        }
-
-        public T Get<T>(string fieldName)
-        {
-            Console.WriteLine("Android: " + className + "." + fieldName);
-            return Make<T>(fieldName);
-        }
-
-        public void SetStatic<T>(string fieldName, T value)
-        {
-            Console.WriteLine("Android: " + className + "." + fieldName + " = " + value);
         }
 
         public void Call(string methodName, params object[] args)
@@ -266,51 +240,11 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : PropertyAttribute
-    {
-        public readonly float min;
-        public readonly float max;
-
-        public RangeAttribute(float min, float max)
-        {
-            this.min = min;
-            this.max = max;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : PropertyAttribute
-    {
-        public readonly string tooltip;
-
-        public TooltipAttribute(string tooltip)
-        {
-            this.tooltip = tooltip;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : PropertyAttribute
-    {
-    }
-
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class CreateAssetMenuAttribute : Attribute
     {
         public string fileName { get; set; }
         public string menuName { get; set; }
         public int order { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public Type m_Type0;
-
-        public RequireComponent(Type requiredComponent)
-        {
-            m_Type0 = requiredComponent;
-        }
     }
 }

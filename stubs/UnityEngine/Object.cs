@@ -10,8 +10,6 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int nextId;
-        int id;
         string objectName;
         internal bool destroyed;
         internal bool destroyQueued;
@@ -20,15 +18,6 @@ namespace UnityEngine
         {
             get { return objectName; }
             set { objectName = value; }
-        }
-
-        public int GetInstanceID()
-        {
-            if (id == 0)
-            {
-                id = ++nextId;
-            }
-            return id;
         }
 
         public static bool operator ==(Object x, Object y)
@@ -159,7 +148,6 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(source.name);
             copy.tag = source.tag;
-            copy.layer = source.layer;
             copy.activeSelfValue = source.activeSelfValue;
             map[source] = copy;
             RectTransform st = (RectTransform)source.transform;
@@ -364,11 +352,6 @@ namespace UnityEngine
                 found.Add((T)o);
             }
             return found.ToArray();
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(Host.FindAll(type)).ToArray();
         }
     }
 }

@@ -252,15 +252,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void Apply()
-        {
-        }
-
-        public byte[] EncodeToPNG()
-        {
-            return imageBytes;
-        }
-
         static bool ReadSize(byte[] d, out int w, out int h)
         {
             w = h = 0;
@@ -304,11 +295,6 @@ namespace UnityEngine
             s.pivot = pivot;
             s.name = texture != null ? texture.name : string.Empty;
             return s;
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            return Create(texture, rect, pivot);
         }
     }
 }

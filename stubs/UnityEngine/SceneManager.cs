@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         internal bool isDoneValue;
         public float progress;
-        public bool allowSceneActivation = true;
 
         public virtual bool isDone
         {
@@ -18,17 +17,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-    }
-
-    public enum LoadSceneMode
-    {
-        Single = 0,
-        Additive = 1
-    }
-
     public static class SceneManager
     {
         public static AsyncOperation LoadSceneAsync(string sceneName)
@@ -43,11 +31,6 @@ namespace UnityEngine.SceneManagement
             {
                 op.progress = 0.9f;
             }
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene { name = Host.CurrentScene };
         }
     }
 }

@@ -154,11 +154,6 @@ namespace UnityEngine
             get { return task.IsCompleted; }
         }
 
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
-
         public string error
         {
             get { return Response.error == null ? null : Response.error.Replace("HTTP/1.1 ", ""); }
@@ -245,7 +240,6 @@ namespace UnityEngine.Networking
         public string url;
         public string method;
         public DownloadHandler downloadHandler;
-        readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
         Task<WebResponse> task;
 
         public UnityWebRequest(string url, string method)
@@ -266,14 +260,9 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, "HEAD");
         }
 
-        public void SetRequestHeader(string name, string value)
-        {
-            requestHeaders[name] = value;
-        }
-
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            Task<WebResponse> sent = WebClient.Send(method, url, null, requestHeaders);
+            Task<WebResponse> sent = WebClient.Send(method, url, null, null);
             task = sent.ContinueWith(t =>
             {
                 if (downloadHandler != null)
@@ -303,11 +292,6 @@ namespace UnityEngine.Networking
             get { return Response == null ? null : Response.error; }
         }
 
-        public long responseCode
-        {
-            get { return Response == null ? 0 : Response.code; }
-        }
-
         public bool isNetworkError
         {
             get { return Response != null && Response.networkError; }
@@ -328,16 +312,6 @@ namespace UnityEngine.Networking
                 }
                 return isNetworkError ? Result.ConnectionError : isHttpError ? Result.ProtocolError : Result.Success;
             }
-        }
-
-        public string GetResponseHeader(string name)
-        {
-            string value = null;
-            if (Response != null)
-            {
-                Response.headers.TryGetValue(name, out value);
-            }
-            return value;
         }
 
         public void Dispose()
