@@ -87,7 +87,7 @@ public class DailyPuzzleController : MonoBehaviour
                     return;
                 if (word.isFound)
                     foundCells.Add(cell);
-                else if (!cell.GetComponentInChildren<Text>().enabled)
+                else if (!cell.GetComponentInChildren<Text>().enabled && !hiddenCells.Contains(cell))
                     hiddenCells.Add(cell);
             }
         }
