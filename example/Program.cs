@@ -106,6 +106,12 @@ public static class Program
                 var mb = obj.GetComponents<MonoBehaviour>().First(m => m.GetType().GetMethods(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Any(x => x.Name == words[2]));
                 SceneBuilder.Call(mb.GetType(), words[2], args);
                 break;
+            case "inspect":
+                var owner = Path(words[1]).GetComponents<MonoBehaviour>().First(m => m.GetType().GetField(words[2]) != null);
+                var value = owner.GetType().GetField(words[2]).GetValue(owner);
+                foreach (var v in value is System.Collections.IList items ? items.Cast<object>() : new[] { value })
+                    Console.WriteLine(v is UnityEngine.Object o ? o.name + " " + JsonUtility.ToJson(v) : JsonUtility.ToJson(v));
+                return;
             case "gui":
                 Host.PressGui(rest);
                 break;

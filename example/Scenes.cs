@@ -44,8 +44,7 @@ Prefabs
   CoinImageWidth :Image
   AnimateletterPrefab :Text
   highlightImage :Image
-  PuzzleButtonPrefab :Image,PuzzleButton
-    buttonComponent :Button
+  PuzzleButtonPrefab :Image,Button,PuzzleButton
     lockImage :Image -
       Lock :Image
     radialLayout :RadialLayout -
@@ -222,7 +221,7 @@ Canvas :Canvas
     SettingsPanel :Image -
       BG
         NotificationToggle :Toggle ""BİLDİRİMLER""
-        FacebookLoginButtonOnSettingsScreen :Button
+        FacebookLoginButtonOnSettingsScreen :Button > FacebookController.LoginButtonOnSettingsScreen
           Text :Text ""Giriş Yap""
         SettingsCloseButton :Button ""KAPAT"" > SettingsController.CloseSettingsPanel
     ShopPanel :Image -
@@ -304,7 +303,7 @@ Canvas :Canvas
   FacebookController :FacebookController
     FacebookInvitePanel :Image -
       BG
-        InformText :Text
+        InformText :Text ""Arkadaşlarını Kelime Gezmece'ye davet et!""
         InformTextAfterInvite :Text
         FacebookInviteButton :Button ""DAVET ET"" > FacebookController.AppRequest
         CollectButton :Button ""TOPLA"" > FacebookController.CloseFacebookPanel
@@ -338,14 +337,23 @@ Canvas :Canvas
         fb.FinishPanel = canvas.transform.Find("gameplaypanel/FinishLevelPanel");
         fb.FacebookShareButton = fb.FinishPanel.Find("shareWithFacebookButton").GetComponent<Button>();
         canvas.GetComponentInChildren<PositionTester>().shopButton = canvas.transform.Find("gameplaypanel/TopBar/ShopButton").gameObject;
+        var shopRect = (RectTransform)canvas.transform.Find("gameplaypanel/TopBar/ShopButton");
+        shopRect.sizeDelta = new Vector2(120, 120);
+        shopRect.anchoredPosition = new Vector2(420, 860);
+        ((RectTransform)canvas.transform.Find("PositionTester")).sizeDelta = new Vector2(100, 100);
         canvas.transform.Find("gameplaypanel/extraWordPanel").localScale = Vector3.zero;
+        canvas.transform.Find("gameplaypanel/WatchButtonInGame").localScale = Vector3.zero;
         prefabs.First(p => p.name == "GridCell").GetComponentInChildren<Text>().enabled = false;
         var pool = canvas.GetComponentInChildren<BoardObjectPool>();
         pool.prefab = prefabs.First(p => p.name == "GridCell");
         pool.defautlColor = Color.white;
+        var puzzleButton = prefabs.First(p => p.name == "PuzzleButtonPrefab").GetComponent<PuzzleButton>();
+        puzzleButton.buttonComponent = puzzleButton.GetComponent<Button>();
+        puzzleButton.lastPuzzleBg = new Color(1f, 0.6f, 0f);
         foreach (var p in prefabs)
-            SceneBuilder.Wire(p);
+            SceneBuilder.Wire(prefabs, p);
         SceneBuilder.Wire(prefabs, managers, tutorial, canvas);
+        fb.CollectButton.enabled = false;
         var glg = lm.glg.GetComponent<RectTransform>();
         glg.sizeDelta = new Vector2(1000, 800);
         canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);

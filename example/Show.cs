@@ -62,7 +62,7 @@ public static class Show
         if (!cell.gameObject.activeSelf || cell.localScale.x == 0)
             return ".";
         var text = cell.GetComponentInChildren<Text>(true);
-        string s = text != null && text.enabled ? text.text : "_";
+        string s = text == null || !text.enabled ? "_" : text.text == "" ? "." : text.text;
         if (cell.Find("coin") != null) s += "$";
         else if (cell.Find("plane") != null) s += "*";
         return s;
