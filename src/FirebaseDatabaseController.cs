@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Threading.Tasks;
 using Facebook.Unity;
 using Firebase.Auth;
@@ -67,7 +68,7 @@ public class FirebaseDatabaseController : MonoBehaviour
         status.currentPuzzleIndex = GameDataController.instance.currentPuzzleIndex;
         status.score = GameDataController.instance.score;
         status.credit = GameDataController.instance.credit;
-        status.updated = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss");
+        status.updated = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
         reference.Child("users").Child(user.UserId).SetRawJsonValueAsync(JsonUtility.ToJson(status));
         Debug.Log("Firebase: progress of " + user.UserId + " saved, highest puzzle " + status.highestPuzzleIndex);
     }
