@@ -287,7 +287,7 @@ Canvas :Canvas
             kapak :Image
           Gift3 :Button > DailyGiftController.SelectDailyGift(2)
             kapak :Image
-        CoinImagBig :Image
+        CoinImagBig :Image -
           isik :Image
         CongText :Text
         coincountText :Text
