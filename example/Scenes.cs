@@ -343,6 +343,7 @@ Canvas :Canvas
         ((RectTransform)canvas.transform.Find("PositionTester")).sizeDelta = new Vector2(100, 100);
         canvas.transform.Find("gameplaypanel/extraWordPanel").localScale = Vector3.zero;
         canvas.transform.Find("gameplaypanel/WatchButtonInGame").localScale = Vector3.zero;
+        canvas.transform.Find("gameplaypanel/dictionarybutton").localScale = Vector3.zero;
         prefabs.First(p => p.name == "GridCell").GetComponentInChildren<Text>().enabled = false;
         var pool = canvas.GetComponentInChildren<BoardObjectPool>();
         pool.prefab = prefabs.First(p => p.name == "GridCell");

@@ -10,8 +10,8 @@ public static class Game
         return dir;
     }
 
-    // options: more start options (e.g. "--web HOST=127.0.0.1:PORT"); env: environment variables of the host process.
-    public static string Run(string data, string commands, string scene = "Main", string options = "", IDictionary<string, string> env = null)
+    // options: more start options (e.g. "--web HOST=127.0.0.1:PORT").
+    public static string Run(string data, string commands, string scene = "Main", string options = "")
     {
         var psi = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "example.dll")}\" {scene} --data \"{data}\" {options}")
         {
@@ -21,8 +21,6 @@ public static class Game
             UseShellExecute = false,
             WorkingDirectory = AppContext.BaseDirectory,
         };
-        foreach (var e in env ?? new Dictionary<string, string>())
-            psi.Environment[e.Key] = e.Value;
         using var p = Process.Start(psi);
         var output = p.StandardOutput.ReadToEndAsync();
         var error = p.StandardError.ReadToEndAsync();
@@ -31,6 +29,25 @@ public static class Game
         if (!p.WaitForExit(120000))
             p.Kill(true);
         return output.Result + error.Result;
+    }
+
+    // Runs the host inside the test process, for what only a test's own call may set (the billing stand-in's Paid).
+    public static string RunHere(string data, string commands, string scene = "Main")
+    {
+        var output = new StringWriter();
+        var (stdin, stdout) = (Console.In, Console.Out);
+        Console.SetIn(new StringReader(commands));
+        Console.SetOut(output);
+        try
+        {
+            Program.Main(new[] { scene, "--data", data });
+        }
+        finally
+        {
+            Console.SetIn(stdin);
+            Console.SetOut(stdout);
+        }
+        return output.ToString();
     }
 
     // The text after "> command" up to the next command.
