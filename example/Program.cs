@@ -101,10 +101,13 @@ public static class Program
                 Host.ReleaseKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
                 break;
             case "send":
-                var obj = Path(words[1]);
+                // The no-ads purchase stays in force: only a paid purchase runs RemoveAds.
+                if (words[2] == nameof(GameDataController.RemoveAds))
+                    throw new Exception("only a paid purchase removes the ads");
+                var flags = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance;
                 string args = words.Length > 3 ? string.Join(" ", words.Skip(3)) : null;
-                var mb = obj.GetComponents<MonoBehaviour>().First(m => m.GetType().GetMethods(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Any(x => x.Name == words[2]));
-                SceneBuilder.Call(mb.GetType(), words[2], args);
+                var mb = Path(words[1]).GetComponents<MonoBehaviour>().First(m => m.GetType().GetMethods(flags).Any(x => x.Name == words[2]));
+                SceneBuilder.Call(mb, words[2], args, flags);
                 break;
             case "inspect":
                 var owner = Path(words[1]).GetComponents<MonoBehaviour>().First(m => m.GetType().GetField(words[2]) != null);

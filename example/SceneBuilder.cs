@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public static class SceneBuilder
 {
     static Dictionary<string, Type> types;
-    static readonly BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+    const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
     public static Type FindType(string name)
     {
@@ -97,15 +97,14 @@ public static class SceneBuilder
             Type type = FindType(c.Substring(0, dot));
             string method = c.Substring(dot + 1);
             string a = args;
-            button.onClick.AddListener(() => Call(type, method, a));
+            button.onClick.AddListener(() => Call(Find(type), method, a));
         }
     }
 
-    // Calls a method of the live script of that type, as a button or SendMessage would.
-    public static void Call(Type type, string method, string args)
+    // Calls a method of a script (a button's: of the live script of its type), and starts it when it is a coroutine.
+    public static void Call(MonoBehaviour target, string method, string args, BindingFlags flags = All)
     {
-        var target = Find(type);
-        var m = type.GetMethods(All).First(x => x.Name == method && x.GetParameters().Length == (string.IsNullOrEmpty(args) ? 0 : args.Split(',').Length));
+        var m = target.GetType().GetMethods(flags).First(x => x.Name == method && x.GetParameters().Length == (string.IsNullOrEmpty(args) ? 0 : args.Split(',').Length));
         object[] values = m.GetParameters().Select((p, i) => Convert(args.Split(',')[i].Trim(), p.ParameterType)).ToArray();
         var result = m.Invoke(m.IsStatic ? null : target, values);
         if (result is IEnumerator e)

@@ -1,16 +1,9 @@
 // Stand-in for the Unity engine's GameObject (UnityEngine), written for this project from its callers.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
-    }
-
     public class GameObject : Object
     {
         internal List<Component> components = new List<Component>();
@@ -213,63 +206,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        // Calls the named method on every MonoBehaviour of this object (a coroutine method is started).
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            if (activeInHierarchy)
-            {
-                foreach (Component c in components.ToArray())
-                {
-                    MonoBehaviour mb = c as MonoBehaviour;
-                    if (mb == null)
-                    {
-                        continue;
-                    }
-                    MethodInfo m = FindMessageMethod(mb.GetType(), methodName, value);
-                    if (m == null)
-                    {
-                        continue;
-                    }
-                    received = true;
-                    object result = Host.Call(mb, m, m.GetParameters().Length == 0 ? null : new object[] { value });
-                    if (result is System.Collections.IEnumerator)
-                    {
-                        mb.StartCoroutine((System.Collections.IEnumerator)result);
-                    }
-                }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
-        static MethodInfo FindMessageMethod(Type type, string name, object value)
-        {
-            for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (m.Name != name)
-                    {
-                        continue;
-                    }
-                    ParameterInfo[] ps = m.GetParameters();
-                    if (ps.Length == 0 || (ps.Length == 1 && (value == null || ps[0].ParameterType.IsInstanceOfType(value))))
-                    {
-                        return m;
-                    }
-                }
-            }
-            return null;
         }
     }
 }
