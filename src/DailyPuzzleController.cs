@@ -54,8 +54,6 @@ public class DailyPuzzleController : MonoBehaviour
     public IEnumerator AnimatePlaneSetNext(GameObject cell)
     {
         Transform plane = cell.transform.Find("plane");
-        if (plane == null)
-            yield break;
 
         cathcedStampsCount++;
         PlayerPrefs.SetInt("DailyPuzzleCathcedStampsCount", cathcedStampsCount);

@@ -114,7 +114,6 @@ public class DailyPuzzleFinishController : MonoBehaviour
 
     public IEnumerator OpenDailyGiftFinishPanelAfterFinish()
     {
-        SetDailyPuzzleState(DailyPuzzleState.Solved);
         yield return new WaitForSeconds(2f);
 
         PlayerPrefs.SetInt("DailyPuzzleStars" + DayKey(Today()), DailyPuzzleController.instance.GainedStars(LevelManager.instance.level));

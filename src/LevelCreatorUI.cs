@@ -14,7 +14,6 @@ public class LevelCreatorUI : MonoBehaviour
     public Text puzzleInfoText;
     public Color emptyCellColor = new Color(1f, 1f, 1f, 0f);
     public Color letterCellColor = Color.white;
-    BoardItem[,] cells;
 
     void Awake()
     {
@@ -36,7 +35,7 @@ public class LevelCreatorUI : MonoBehaviour
     public void ShowPuzzle()
     {
         clearGrid();
-        cells = new BoardItem[puzzle.rowCount, puzzle.columnCount];
+        BoardItem[,] cells = new BoardItem[puzzle.rowCount, puzzle.columnCount];
         for (int i = 0; i < puzzle.rowCount; i++)
         {
             for (int j = 0; j < puzzle.columnCount; j++)

@@ -32,11 +32,6 @@ public class SettingsController : MonoBehaviour
         PlayerPrefs.Save();
     }
 
-    public void SwitchNotification()
-    {
-        NotificationToggle.isOn = !NotificationToggle.isOn;
-    }
-
     public void OpenSettingsPanel()
     {
         SoundManager.instance.PlaySoundFx("pop");

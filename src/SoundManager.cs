@@ -7,7 +7,6 @@ public class SoundManager : MonoBehaviour
     public static SoundManager instance = null;
     public AudioSource MusicSource;
     public AudioSource FxSource;
-    public string LastPlayedFx = string.Empty;
     Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 
     void Awake()
@@ -61,7 +60,6 @@ public class SoundManager : MonoBehaviour
         AudioClip clip = GetClip(clipName);
         if (clip == null)
             return;
-        LastPlayedFx = clipName;
         FxSource.PlayOneShot(clip);
     }
 

@@ -5,8 +5,7 @@ public class TimerController : MonoBehaviour
 {
     public static TimerController instance = null;
 
-    // DateTime.MinValue until the date is known.
-    public DateTime currentDate = DateTime.MinValue;
+    public DateTime currentDate;
 
     void Awake()
     {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class TraceManager : MonoBehaviour
 {
     public static TraceManager instance = null;
-    public List<GameObject> CollectedLetters = new List<GameObject>();
+    private List<GameObject> CollectedLetters = new List<GameObject>();
     public string CollectedString = string.Empty;
     public bool isCollecting;
     Vector3 panelPosition;

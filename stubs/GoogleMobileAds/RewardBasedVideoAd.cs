@@ -15,7 +15,6 @@ namespace GoogleMobileAds.Api
     {
         public static readonly RewardBasedVideoAd Instance = new RewardBasedVideoAd();
 
-        public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
         bool loaded;
@@ -27,8 +26,6 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request, string adUnitId)
         {
             loaded = true;
-            if (OnAdLoaded != null)
-                OnAdLoaded(this, EventArgs.Empty);
         }
 
         public bool IsLoaded()

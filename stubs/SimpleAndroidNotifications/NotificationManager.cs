@@ -1,6 +1,5 @@
 // Stand-in for Simple Android Notifications' NotificationManager (Assets.SimpleAndroidNotifications), written for this project from its callers.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Assets.SimpleAndroidNotifications
@@ -52,14 +51,11 @@ namespace Assets.SimpleAndroidNotifications
         }
     }
 
-    // Nothing reaches a device: scheduled notifications are kept in Sent and printed.
+    // Nothing reaches a device: scheduled notifications are printed.
     public static class NotificationManager
     {
-        public static readonly List<NotificationParams> Sent = new List<NotificationParams>();
-
         public static int SendCustom(NotificationParams notificationParams)
         {
-            Sent.Add(notificationParams);
             Debug.Log("Notification in " + notificationParams.Delay.ToString(@"d\.hh\:mm\:ss") + ": " + notificationParams.Title + " - " + notificationParams.Message);
             return notificationParams.Id;
         }
@@ -83,7 +79,6 @@ namespace Assets.SimpleAndroidNotifications
 
         public static void CancelAll()
         {
-            Sent.Clear();
             Debug.Log("Notifications cancelled");
         }
     }

@@ -6,7 +6,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
-        public bool raycastTarget = true;
         float fadeFrom;
         float fadeTo;
         float fadeDuration;

@@ -35,7 +35,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] string m_Text = string.Empty;
         public int fontSize = 14;
-        public TextAnchor alignment = TextAnchor.UpperLeft;
 
         public virtual string text
         {

@@ -8,7 +8,6 @@ namespace UnityEngine.UI
         public RectTransform content;
         public bool horizontal = true;
         public bool vertical = true;
-        public float horizontalNormalizedPosition;
         public float verticalNormalizedPosition = 1f;
     }
 

@@ -17,11 +17,6 @@ namespace UnityEngine.Events
             calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            calls.RemoveAll(c => c == call);
-        }
-
         public void RemoveAllListeners()
         {
             calls.Clear();
@@ -44,11 +39,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            calls.RemoveAll(c => c == call);
         }
 
         public void RemoveAllListeners()

@@ -6,8 +6,6 @@ namespace UnityEngine
     public class GUIStyle
     {
         public int fontSize;
-        public bool wordWrap;
-        public TextAnchor alignment;
     }
 
     public static class GUI

@@ -12,12 +12,10 @@ namespace UnityEngine
     {
         public static float FrameTime = 1 / 30f;
         public static Dictionary<string, Action> SceneBuilders = new Dictionary<string, Action>();
-        public static string CurrentScene;
         public static Dictionary<string, GameObject> Prefabs = new Dictionary<string, GameObject>();
         public static Dictionary<string, string> WebHosts = new Dictionary<string, string>();
         public static List<string> GuiLabels = new List<string>();
         public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static bool WaitForWeb = true;
         public static bool QuitRequested;
 
         internal static List<GameObject> objects = new List<GameObject>();
@@ -42,12 +40,6 @@ namespace UnityEngine
         internal static string pressedGui;
         static string pendingScene;
         static AsyncOperation pendingSceneOp;
-
-        public static string DataPath
-        {
-            get { return Application.persistentDataPath; }
-            set { Application.persistentDataPath = value; }
-        }
 
         // --- frames ---
 
@@ -89,11 +81,8 @@ namespace UnityEngine
                 }
             }
             Phase("Update");
-            if (WaitForWeb)
-            {
-                Task[] tasks = webTasks.ToArray();
-                Task.WaitAll(tasks, TimeSpan.FromSeconds(15));
-            }
+            Task[] tasks = webTasks.ToArray();
+            Task.WaitAll(tasks, TimeSpan.FromSeconds(15));
             webTasks.RemoveAll(t => t.IsCompleted);
             StepCoroutines();
             Phase("LateUpdate");
@@ -263,41 +252,6 @@ namespace UnityEngine
             QuitRequested = true;
         }
 
-        public static void Reset()
-        {
-            foreach (GameObject go in objects)
-            {
-                go.destroyed = true;
-                foreach (Component c in go.components)
-                {
-                    c.destroyed = true;
-                }
-            }
-            objects.Clear();
-            behaviours.Clear();
-            coroutines.Clear();
-            destroyQueue.Clear();
-            delayedDestroys.Clear();
-            buildList.Clear();
-            buildDepth = 0;
-            building = false;
-            pendingScene = null;
-            pendingSceneOp = null;
-            CurrentScene = null;
-            Prefabs.Clear();
-            GuiLabels.Clear();
-            keysUp.Clear();
-            pendingKeysUp.Clear();
-            pressedGui = null;
-            time = realtime = 0;
-            deltaTime = unscaledDeltaTime = 0;
-            timeScale = 1f;
-            frameCount = 0;
-            QuitRequested = false;
-            Resources.ClearCache();
-            PlayerPrefs.Unload();
-        }
-
         // --- scenes ---
 
         internal static AsyncOperation RequestScene(string name)
@@ -325,7 +279,6 @@ namespace UnityEngine
                     DestroyNow(go);
                 }
             }
-            CurrentScene = name;
             try
             {
                 SceneBuilders[name]();
@@ -767,7 +720,6 @@ namespace UnityEngine
         public static float deltaTime { get { return Host.deltaTime; } }
         public static float unscaledDeltaTime { get { return Host.unscaledDeltaTime; } }
         public static float realtimeSinceStartup { get { return (float)Host.realtime; } }
-        public static int frameCount { get { return Host.frameCount; } }
 
         public static float timeScale
         {

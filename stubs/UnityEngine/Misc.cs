@@ -18,7 +18,6 @@ namespace UnityEngine
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogException(Exception exception) { Write("Exception: ", exception); }
-        public static void LogException(Exception exception, Object context) { Write("Exception: ", exception); }
 
         static void Write(string prefix, object message)
         {
@@ -61,17 +60,11 @@ namespace UnityEngine
         ReachableViaLocalAreaNetwork = 2
     }
 
-    public enum RuntimePlatform
-    {
-        IPhonePlayer = 8,
-        Android = 11
-    }
-
     public static class Application
     {
         static string dataPath;
 
-        // Set by the host (Host.DataPath); by default a folder under the temp dir.
+        // Set by the host; by default a folder under the temp dir.
         public static string persistentDataPath
         {
             get
@@ -90,8 +83,6 @@ namespace UnityEngine
             }
         }
 
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static string version { get { return "1.0"; } }
         public static string identifier { get { return "com.example.kelimegezmece"; } }
         public static NetworkReachability internetReachability { get { return Host.InternetReachability; } }
 
@@ -154,17 +145,6 @@ namespace UnityEngine
             {
                 return (T)(object)true;
             }
-            return Make<T>(methodName);
-        }
-
-        public void CallStatic(string methodName, params object[] args)
-        {
-            Print(methodName, args);
-        }
-
-        public T CallStatic<T>(string methodName, params object[] args)
-        {
-            Print(methodName, args);
             return Make<T>(methodName);
         }
 

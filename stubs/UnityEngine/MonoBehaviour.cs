@@ -78,11 +78,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public void StopAllCoroutines()
-        {
-            Host.StopCoroutines(this);
-        }
     }
 
     public class YieldInstruction

@@ -314,11 +314,6 @@ namespace UnityEngine
             Host.destroyQueue.Add(obj);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            Host.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target is GameObject ? (GameObject)target : target is Component ? ((Component)target).gameObject : null;
@@ -342,16 +337,6 @@ namespace UnityEngine
                 return o;
             }
             return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> found = new List<T>();
-            foreach (Object o in Host.FindAll(typeof(T)))
-            {
-                found.Add((T)o);
-            }
-            return found.ToArray();
         }
     }
 }
