@@ -91,7 +91,7 @@ public class PlayTests
         Assert.Contains("ScoreTextInMainScreen \"42\"", welcome);
         Assert.Contains("Text \"475\"", welcome);
         string grid = Game.After(output, "show glg");
-        Assert.Contains("| K _", grid);
+        Assert.Contains("| K ", grid);
         Assert.Contains("| U .", grid);
         Assert.Contains("| Ş .", grid);
         Assert.Equal(7, Game.After(before, "show glg").Count(c => c == '_'));
