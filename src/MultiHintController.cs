@@ -31,9 +31,15 @@ public class MultiHintController : MonoBehaviour
 
     public IEnumerator setCurrentCreditForMultiHint()
     {
+        return TakeCreditForHint(MultiHintCost);
+    }
+
+    // Takes a hint's cost from the credit and counts the shop button's text down to it.
+    public static IEnumerator TakeCreditForHint(int cost)
+    {
         Button shopButton = LevelManager.instance.ShopButton;
         int uiCredit = (int)GameDataController.instance.credit;
-        GameDataController.instance.credit -= MultiHintCost;
+        GameDataController.instance.credit -= cost;
         int currentCredit = (int)GameDataController.instance.credit;
         GameDataController.instance.SaveCredit();
         yield return null;

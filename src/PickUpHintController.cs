@@ -61,19 +61,7 @@ public class PickUpHintController : MonoBehaviour
 
     public IEnumerator setCurrentCreditForPickUpHint()
     {
-        Button shopButton = LevelManager.instance.ShopButton;
-        int uiCredit = (int)GameDataController.instance.credit;
-        GameDataController.instance.credit -= PickUpHintCost;
-        int currentCredit = (int)GameDataController.instance.credit;
-        GameDataController.instance.SaveCredit();
-        yield return null;
-        LeanTween.value(uiCredit, currentCredit, 0.5f).setOnUpdate((float val) =>
-        {
-            shopButton.GetComponentInChildren<Text>().text = Mathf.CeilToInt(val).ToString("N0");
-        }).setOnComplete(() =>
-        {
-            shopButton.GetComponentInChildren<Text>().text = GameDataController.instance.credit.ToString("N0");
-        });
+        return MultiHintController.TakeCreditForHint(PickUpHintCost);
     }
 
     public void ShowButton()
