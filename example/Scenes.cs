@@ -363,7 +363,7 @@ Canvas :Canvas
         Host.EndBuild();
     }
 
-    // The passport's pages, a stamp (with its date text) for each city of the game.
+    // The passport's pages, a stamp (with its date text) for each city of the game, hidden until setCitiesStamps shows the cities reached.
     static void Passport(Transform passport)
     {
         var cities = Resources.LoadAll<WordGame.Puzzle>("GameData").Select(p => p.puzzleUpperLevel).Distinct().ToList();
@@ -372,7 +372,7 @@ Canvas :Canvas
         {
             pages[i] = SceneBuilder.Build("page" + (i + 1), passport).transform;
             foreach (var city in cities.Skip(i * 5).Take(5))
-                SceneBuilder.Build(city + " :Image\n  Text :Text", pages[i]);
+                SceneBuilder.Build(city + " :Image\n  Text :Text", pages[i]).transform.localScale = Vector3.zero;
         }
         passport.parent.parent.GetComponent<PassportController>().pages = pages;
     }

@@ -173,8 +173,8 @@ public class DailyTests
     [Fact]
     public void RatePanelOpensAgainAtRateIndex2ButNeverAfterDontAskAgain()
     {
-        string output = Start(Prefs(6), Play + Trace("K A T") + Trace("T İ P") + Trace("P A K") + "wait 3\n"
-            + Trace("K İ T A P") + "wait 10\nshow RatePanel\nclick RateLaterButton\nwait 1\nshow settingandshoppanel\n");
+        string output = Start(Prefs(6), Play + Trace("H A L") + "wait 3\n"
+            + Trace("H A L I") + "wait 10\nshow RatePanel\nclick RateLaterButton\nwait 1\nshow settingandshoppanel\n");
         Assert.Contains("RateLaterButton \"SONRA\" [button]", After(output, "show RatePanel"));
         Assert.Equal("settingandshoppanel\n", After(output, "show settingandshoppanel"));
         Assert.Equal("", After(Start(Prefs(3, ",\"DontAskAgainRatePanel\":1"), FinishIstanbul4), "show RatePanel"));

@@ -118,7 +118,7 @@ public class ShopTests
     [Fact]
     public void NextAfterTheFifthPuzzleShowsTheInterstitialAndTheDontLikeAdsPanel()
     {
-        string output = Play(NewData(), Prefs(4), Trace("S A N A2 T", "S A A2 T", "T A S", "T A N") + "wait 4\nclick nextButton\nwait 3\n"
+        string output = Play(NewData(), Prefs(4), Trace("K A P", "K A P I") + "wait 4\nclick nextButton\nwait 3\n"
             + "show DontLikeAdsPanel\nclick DontLikeAdsBuyButton\nwait 1\nshow DontLikeAdsPanel/BG\n");
         Assert.Contains("AdMob interstitial", After(output, "click nextButton"));
         Assert.Contains("DontLikeAdsBuyButton \"REKLAMLARI KALDIR\" [button]", After(output, "show DontLikeAdsPanel"));

@@ -4,16 +4,16 @@ using Xunit;
 
 public class SocialTests
 {
-    // A returning player at İSTANBUL 2 (KARE, KAR, ERK, the last puzzle of istanbul1); giftDay: the day of the year of the last daily gift.
+    // A returning player at İSTANBUL 9 (KURT, KUR, TUR, the last puzzle of istanbul1); giftDay: the day of the year of the last daily gift.
     static string Run(string commands, string data = null, string scene = "Main", int giftDay = 0)
     {
         data ??= Game.NewData();
-        Game.SetPrefs(data, "{\"HighestPuzzleIndex\":1,\"CurrentPuzzleIndex\":1,\"DailyGiftPreviousDay\":" + (giftDay == 0 ? DateTime.Now.DayOfYear : giftDay) + "}");
+        Game.SetPrefs(data, "{\"HighestPuzzleIndex\":8,\"CurrentPuzzleIndex\":8,\"isTimeToOpenDailyInformPanel\":1,\"DailyGiftPreviousDay\":" + (giftDay == 0 ? DateTime.Now.DayOfYear : giftDay) + "}");
         return Game.Run(data, commands, scene);
     }
 
-    const string Finish = "click PlayButtonInMainScreen\nwait 2\ndrag LetterContainer/K LetterContainer/A LetterContainer/R LetterContainer/E\n"
-        + "drag LetterContainer/K LetterContainer/A LetterContainer/R\ndrag LetterContainer/E LetterContainer/R LetterContainer/K\nwait 10\n";
+    const string Finish = "click PlayButtonInMainScreen\nwait 2\ndrag LetterContainer/K LetterContainer/U LetterContainer/R LetterContainer/T\n"
+        + "drag LetterContainer/K LetterContainer/U LetterContainer/R\ndrag LetterContainer/T LetterContainer/U LetterContainer/R\nwait 10\n";
 
     static JsonElement Progress(string data, string output)
     {
@@ -72,9 +72,9 @@ public class SocialTests
     {
         string data = Game.NewData();
         string output = Run("wait 4\nclick FacebookConnectButtonOnMainmenu\n" + Finish, data);
-        Assert.Contains("highest puzzle 2", Game.After(output, "wait 10"));
+        Assert.Contains("highest puzzle 9", Game.After(output, "wait 10"));
         JsonElement progress = Progress(data, output);
-        Assert.Equal(2, progress.GetProperty("highestPuzzleIndex").GetInt32());
+        Assert.Equal(9, progress.GetProperty("highestPuzzleIndex").GetInt32());
         Assert.Equal(10, progress.GetProperty("score").GetInt32());
     }
 
@@ -85,7 +85,7 @@ public class SocialTests
         string output = Run("wait 4\nclick FacebookConnectButtonOnMainmenu\nclick SettingsButtonInMainScreen\nwait 1\nclick FacebookLoginButtonOnSettingsScreen\n"
             + "click SettingsCloseButton\nwait 1\n" + Finish, data);
         Assert.DoesNotContain("Firebase: progress", Game.After(output, "wait 10"));
-        Assert.Equal(1, Progress(data, output).GetProperty("highestPuzzleIndex").GetInt32());
+        Assert.Equal(8, Progress(data, output).GetProperty("highestPuzzleIndex").GetInt32());
     }
 
     [Fact]
@@ -112,8 +112,8 @@ public class SocialTests
         string output = Run("wait 4\nclick Gift1\nwait 3.5\nclick DailyGiftPanel/BG/CollectButton\nwait 3\n" + Finish, giftDay: today > 180 ? today - 10 : today + 10);
         Assert.Contains("Analytics: ce_returned_within_7_days day=10", Game.After(output, "wait 4"));
         Assert.Contains("Analytics: DailyGift DoubleOfferLoaded=1", Game.After(output, "wait 3.5"));
-        Assert.Contains("Analytics: level_start level_index=2", Game.After(output, "click PlayButtonInMainScreen"));
-        Assert.Contains("Analytics: level_complete level_index=2", output);
+        Assert.Contains("Analytics: level_start level_index=9", Game.After(output, "click PlayButtonInMainScreen"));
+        Assert.Contains("Analytics: level_complete level_index=9", output);
         Assert.Contains("Analytics: SectionComplete DoubleOfferLoaded=1", Game.After(output, "wait 10"));
     }
 }

@@ -23,7 +23,7 @@ public class StartTests
         foreach (var button in new[] { "PlayButtonInMainScreen \"OYNA\" [button]", "DailyPuzzleButtonInMainScreen", "PassportButton", "ShopButtonInWelcomeScreen", "ScoreTextInMainScreen" })
             Assert.Contains(button, welcome);
         Assert.DoesNotContain("TutorialController", output.Substring(output.IndexOf("> wait 3")));
-        Assert.Contains("PARİS 1", Game.After(output, "show LevelNameText"));
-        Assert.Contains("| _ _ _ _ _ |", Game.After(output, "show glg"));
+        Assert.Contains("İSTANBUL 5", Game.After(output, "show LevelNameText"));
+        Assert.Contains("| _ _ _ _ |", Game.After(output, "show glg"));
     }
 }

@@ -36,9 +36,9 @@ public class ToolTests
     [Fact]
     public void LevelCreatorRefusesEmptyWordsAndABadPuzzleIndex()
     {
-        string output = Game.Run(Game.NewData(), "click SolveButton\nshow messageText\ntype puzzleIndexInputField 8\nclick ShowButton\nshow puzzleInfoText\n", "LevelCreator");
+        string output = Game.Run(Game.NewData(), "click SolveButton\nshow messageText\ntype puzzleIndexInputField 58\nclick ShowButton\nshow puzzleInfoText\n", "LevelCreator");
         Assert.Contains("\"words field can not be empty\"", Game.After(output, "show messageText"));
-        Assert.Contains("\"puzzle index must be 0-7\"", Game.After(output, "show puzzleInfoText"));
+        Assert.Contains("\"puzzle index must be 0-57\"", Game.After(output, "show puzzleInfoText"));
     }
 
     const string City = "{\"puzzles\":[{\"puzzleOrderNumber\":1,\"row\":3,\"column\":4,\"LettersInPuzzle\":\"KALE\",\"PuzzleWords\":[{\"startRow\":0,\"startColumn\":0,\"word\":\"KALE\",\"isHorizontal\":true},{\"startRow\":0,\"startColumn\":0,\"word\":\"KAL\"}]},"
@@ -60,7 +60,7 @@ public class ToolTests
         Assert.Contains("\"puzzleUpperLevel\":\"ANKARA\",\"puzzleUpperDisplay\":\"ANKARA\",\"puzzleLevel\":\"ankara1\",\"rowCount\":3,\"columnCount\":4,\"puzzleName\":\"ANKARA 1\"", made);
         Assert.Contains("\"puzzleLevel\":\"izmir1\",\"rowCount\":2,\"columnCount\":3,\"puzzleName\":\"İZMİR 2\"", made);
         foreach (var daily in made.Split('\n').Skip(4).Take(2))
-            Assert.Matches("\"puzzleLevel\":\"(istanbul|paris)[12]\",\"rowCount\":\\d,\"columnCount\":\\d,\"puzzleName\":\"(İSTANBUL|PARİS) [1-4]\"", daily);
+            Assert.Matches("\"puzzleLevel\":\"(istanbul[1-6]|paris[12])\",\"rowCount\":\\d,\"columnCount\":\\d,\"puzzleName\":\"(İSTANBUL|PARİS) \\d+\"", daily);
         string export = File.ReadAllText(Path.Combine(data, "0.json"));
         var letters = Regex.Matches(export, "\"LettersInPuzzle\":\"(\\w+)\"").Select(m => string.Concat(m.Groups[1].Value.Order())).ToArray();
         Assert.Equal(new[] { "AEKL", "ATŞ", "AEKL", "ATŞ", "AEKL", "ATŞ" }, letters);
