@@ -206,7 +206,12 @@ public class ShopController : MonoBehaviour
             previousScreen = GameManager.instance.ActiveScreen;
         GameManager.instance.ActiveScreen = screen;
         SoundManager.instance.PlaySoundFx("pop");
+        ShowPanel(panel);
+    }
 
+    // The panels beside the shop (shop, settings, rate) open by fading in their backdrop and scaling up their BG, and hide the reverse way.
+    public static void ShowPanel(GameObject panel)
+    {
         LeanTween.cancel(panel);
         Transform bg = panel.transform.Find("BG");
         bg.localScale = Vector2.zero;
@@ -229,7 +234,7 @@ public class ShopController : MonoBehaviour
         HidePanel(panel);
     }
 
-    void HidePanel(GameObject panel)
+    public static void HidePanel(GameObject panel)
     {
         LeanTween.cancel(panel);
         Transform bg = panel.transform.Find("BG");
