@@ -105,9 +105,10 @@ public class MenuTests
     [Fact]
     public void FinishingACityDoublesTheGiftByVideoAndStampsThePassport()
     {
-        string output = Start(53, "click PlayButtonInMainScreen\nwait 2\n" + Trace("KÖR", "KÖPRÜ") + "wait 10\nclick cityFinishWatch2XButton\nwait 4\nshow ShopButton\n"
+        string output = Start(53, "click PlayButtonInMainScreen\nwait 2\n" + Trace("KÖR", "KÖPRÜ") + "wait 10\nshow FinishLevelPanel\nclick cityFinishWatch2XButton\nwait 4\nshow ShopButton\n"
             + "click nextButton\nwait 5\nshow PassportPanel\nwait 10\nshow MainLevelContent/paris1\nclick MainMenuPassportButton\nwait 1\nshow page1\n");
         Assert.Contains("AdMob rewarded video shown", output);
+        Assert.Contains("Text \"İSTANBUL BÖLÜMÜNÜ BİTİRDİN!\"", Game.After(output, "show FinishLevelPanel"));
         Assert.Contains("\"250\"", Game.After(output, "show ShopButton"));
         string date = DateTime.Now.ToString("dd.MM.yyyy");
         Assert.Contains("ISTANBUL\n        Text \"" + date + "\"", Game.After(output, "show PassportPanel"));

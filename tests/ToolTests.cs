@@ -60,7 +60,7 @@ public class ToolTests
         Assert.Contains("\"puzzleUpperLevel\":\"ANKARA\",\"puzzleUpperDisplay\":\"ANKARA\",\"puzzleLevel\":\"ankara1\",\"rowCount\":3,\"columnCount\":4,\"puzzleName\":\"ANKARA 1\"", made);
         Assert.Contains("\"puzzleLevel\":\"izmir1\",\"rowCount\":2,\"columnCount\":3,\"puzzleName\":\"İZMİR 2\"", made);
         foreach (var daily in made.Split('\n').Skip(4).Take(2))
-            Assert.Matches("\"puzzleLevel\":\"(istanbul[1-6]|paris[12])\",\"rowCount\":\\d,\"columnCount\":\\d,\"puzzleName\":\"(İSTANBUL|PARİS) \\d+\"", daily);
+            Assert.Matches("\"puzzleLevel\":\"(istanbul[1-6]|paris[12])\",\"rowCount\":\\d,\"columnCount\":\\d,\"puzzleName\":\"(İSTANBUL|PARİS) [1-9]\"", daily);
         string export = File.ReadAllText(Path.Combine(data, "0.json"));
         var letters = Regex.Matches(export, "\"LettersInPuzzle\":\"(\\w+)\"").Select(m => string.Concat(m.Groups[1].Value.Order())).ToArray();
         Assert.Equal(new[] { "AEKL", "ATŞ", "AEKL", "ATŞ", "AEKL", "ATŞ" }, letters);
