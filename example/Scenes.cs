@@ -9,6 +9,9 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
+    // The Android leaderboard id that the scenes' LeaderBoardManager holds, as the inspector sets it.
+    const string LeaderboardId = "kelimegezmece_puan";
+
     public static void Register()
     {
         Host.SceneBuilders["Loader"] = LoaderScene;
@@ -29,6 +32,7 @@ Canvas :Canvas
   Title :Text ""KELİME GEZMECE""
   slider :Slider"),
         };
+        roots[2].GetComponent<LeaderBoardManager>().LeaderboardIdForAndroid = LeaderboardId;
         SceneBuilder.Wire(roots);
         Host.EndBuild();
     }
@@ -328,6 +332,7 @@ Canvas :Canvas
         Passport(canvas.transform.Find("PassportController/PassportPanel/passport"));
         MainMenuButtons(canvas.transform.Find("MainMenuPanel/levelpanel/MainLevel/scrollRect/MainLevelContent"));
 
+        managers.GetComponentInChildren<LeaderBoardManager>().LeaderboardIdForAndroid = LeaderboardId;
         var lm = managers.GetComponentInChildren<LevelManager>();
         lm.dictionarybutton = canvas.transform.Find("gameplaypanel/FinishLevelPanel/FinishDictionaryButton").gameObject;
         lm.LetterContainerCanvasGroup = canvas.transform.Find("gameplaypanel/ControlsPanel/LetterContainer").GetComponent<CanvasGroup>();

@@ -30,7 +30,6 @@ public class LeaderBoardManager : MonoBehaviour
 
     private IEnumerator Start()
     {
-        LeaderboardIdForAndroid = "YOUR_ANDROID_LEADERBOARD_ID";
         yield return new WaitForSeconds(2f);
         PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder()
                                                                           .Build();

@@ -93,7 +93,7 @@ public class SocialTests
     {
         string output = Run("wait 4\n" + Finish + "click cityFinishCollectButton\nwait 3\nclick nextButton\nwait 2\nclick MainMenuBackButton\nwait 2\nclick LeaderBoardInMainScreen\n", scene: "Loader");
         Assert.Contains("reported 10", Game.After(output, "wait 10"));
-        Assert.Contains("1. Local Player 10", Game.After(output, "click LeaderBoardInMainScreen"));
+        Assert.Contains("Leaderboard kelimegezmece_puan: 1. Local Player 10", Game.After(output, "click LeaderBoardInMainScreen"));
     }
 
     [Fact]
