@@ -413,7 +413,7 @@ public class LevelCreator : MonoBehaviour {
             words = new List<string>(wordslist[c].Split(new string[] { "," }, System.StringSplitOptions.RemoveEmptyEntries));
             words = words.ConvertAll(d => d.ToUpper(new CultureInfo("tr-TR", false)));
             words = words.ConvertAll(d => d.Trim());
-            puzzle = puzzles[c];
+            puzzle = c < puzzles.Length ? puzzles[c] : null;
             messageText.text = words[0] + "is solving";
             if (puzzle == null) {
                 Debug.Log("puzzle is null");

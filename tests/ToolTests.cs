@@ -103,6 +103,14 @@ public class ToolTests
     }
 
     [Fact]
+    public void LevelCreatorStopsAtThePuzzlesItHasWhenGivenMoreLines()
+    {
+        string lines = string.Concat(Enumerable.Repeat("TAŞ,AŞ\\n", 59));
+        string output = Game.Run(Game.NewData(), "type inputField " + lines + "\nclick SolveButton\nwait 100\n", "LevelCreator");
+        Assert.Contains("==============58/59==============\npuzzle is null", output.Replace("\r", ""));
+    }
+
+    [Fact]
     public void FileManagerMergesFiltersAndGroupsWordLists()
     {
         string data = Game.NewData();
@@ -116,6 +124,16 @@ public class ToolTests
         Assert.Contains("kale, ela, kal", F("LListof4Word.txt"));
         Assert.Contains("elma, ela, mal", F("LListof4Word.txt"));
         Assert.Contains("kale == kale\nelma\nkal\nal\nkâr\nkalemlik\nEnd...", output.Replace("\r", ""));
+    }
+
+    [Fact]
+    public void FileManagerReadsAWordListWithWindowsLineEnds()
+    {
+        string data = Game.NewData();
+        File.WriteAllText(Path.Combine(data, "MergedAndFilteredWordList.txt"), "ela\r\nelma\r\nkal\r\nkale\r\nmal\r\n");
+        Game.Run(data, "click Find4WordsButton\nwait 1\nclick CreateNewFileButton\nwait 1\n", "FileManager");
+        Assert.Equal("elma\nkale\n", File.ReadAllText(Path.Combine(data, "Word4.txt")));
+        Assert.Contains("kale, ela, kal", File.ReadAllText(Path.Combine(data, "LListof4Word.txt")));
     }
 
     [Fact]
