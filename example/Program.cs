@@ -24,7 +24,7 @@ public static class Program
                 data = args[++i];
             else if (args[i] == "--web")
             {
-                string[] map = args[++i].Split('=');
+                string[] map = args[++i].Split('=', 2);
                 Host.WebHosts[map[0]] = map[1];
             }
             else
