@@ -110,6 +110,8 @@ public class AdsController : MonoBehaviour
 
     void RequestInterstitial()
     {
+        if (interstitial != null)
+            interstitial.Destroy();
         interstitial = new InterstitialAd(interstitialAdUnitId);
         interstitial.OnAdClosed += HandleInterstitialClosed;
         interstitial.LoadAd(new AdRequest.Builder().Build());

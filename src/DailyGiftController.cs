@@ -71,7 +71,7 @@ void Start()
         }
 
         int preday = PlayerPrefs.GetInt(predayKey, 0);
-        int diff = Mathf.Abs(preday - dayofyear);
+        int diff = preday > dayofyear ? dayofyear + new DateTime(currentDate.Year - 1, 12, 31).DayOfYear - preday : dayofyear - preday;
 
         if (preday != 0 && diff > 6)
         {

@@ -155,6 +155,8 @@ public class FacebookController : MonoBehaviour
             FB.LogInWithReadPermissions(perms,
         result =>
         {
+            if (!FB.IsLoggedIn)
+                return;
             #region APPREQUEST
 
             string message = "Eğlenceli ve Eğitici Kelime Oyunu";

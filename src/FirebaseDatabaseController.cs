@@ -69,7 +69,12 @@ public class FirebaseDatabaseController : MonoBehaviour
         status.score = GameDataController.instance.score;
         status.credit = GameDataController.instance.credit;
         status.updated = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
-        reference.Child("users").Child(user.UserId).SetRawJsonValueAsync(JsonUtility.ToJson(status));
-        Debug.Log("Firebase: progress of " + user.UserId + " saved, highest puzzle " + status.highestPuzzleIndex);
+        reference.Child("users").Child(user.UserId).SetRawJsonValueAsync(JsonUtility.ToJson(status)).ContinueWith(task =>
+        {
+            if (task.IsFaulted || task.IsCanceled)
+                Debug.LogError("Firebase: progress of " + user.UserId + " not saved: " + task.Exception);
+            else
+                Debug.Log("Firebase: progress of " + user.UserId + " saved, highest puzzle " + status.highestPuzzleIndex);
+        });
     }
 }

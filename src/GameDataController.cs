@@ -624,7 +624,7 @@ void Awake()
                     PlayerPrefs.SetInt("swipeLetterThresholdIndex", 1);
                     return true;
                 }
-                return true;
+                return false;
             }
         }
         return false;
@@ -780,7 +780,7 @@ void Awake()
 
         if (puzzleIndexToSave == -1 || foundPuzzleWordIndexes.Count == 0)
         {
-            if (Random.Range(0, 2) == 0 && ts.TotalHours >= 24)
+            if (currentPuzzleIndex == -1 || Random.Range(0, 2) == 0 && ts.TotalHours >= 24)
             {
                 string[] type3parts = RemoteConfigController.noti_type_3.Split(new string[] { "-" },
                     StringSplitOptions.RemoveEmptyEntries);
@@ -856,7 +856,7 @@ void Awake()
         DateTime nextTime = GetNextNotificationTime();
         TimeSpan ts = nextTime - DateTime.Now;
 
-        if (Random.Range(0, 2) == 0&& ts.TotalHours >= 24)
+        if (currentPuzzleIndex == -1 || Random.Range(0, 2) == 0&& ts.TotalHours >= 24)
         {
             string[] type3parts = RemoteConfigController.noti_type_3.Split(new string[] { "-" },
                 StringSplitOptions.RemoveEmptyEntries);

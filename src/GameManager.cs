@@ -282,7 +282,7 @@ public class GameManager : MonoBehaviour
                     {
                         Texture2D tex = new Texture2D(4, 4, TextureFormat.ARGB32, false);
                         if (www.texture.width == www.texture.height && www.texture.width == 8)
-                        { yield break; }
+                        { Destroy(tex); www.Dispose(); yield break; }
                         else
                         {
                             www.LoadImageIntoTexture(tex);

@@ -122,7 +122,7 @@ public class ImageDownloader : MonoBehaviour
         if (isShownDialogImage && isDialogFileDownLoadCompleted)
         {
             yield return StartCoroutine("downloadDialogImages");
-            isReadyToSetDialogImages = true;
+            isReadyToSetDialogImages = promoteMain != null && promoteYes != null && promoteCancel != null;
         }
     }
 
@@ -162,14 +162,17 @@ public class ImageDownloader : MonoBehaviour
         {
             fullPath = serverURL + defaultFileName;
         }
+        uwr.Dispose();
         UnityWebRequest www = UnityWebRequest.Get(fullPath);
         yield return www.SendWebRequest();
         if (www.isNetworkError || www.isHttpError)
         {
             Debug.Log(www.error);
+            www.Dispose();
             yield break;
         }
         var longStringFromFile = www.downloadHandler.text;
+        www.Dispose();
         if (!string.IsNullOrEmpty(longStringFromFile))
         {
             yield return null;
@@ -238,15 +241,18 @@ public class ImageDownloader : MonoBehaviour
         {
             fullPath = serverDialogURL + defaultFileName;
         }
+        uwr.Dispose();
 
         UnityWebRequest www = UnityWebRequest.Get(fullPath);
         yield return www.SendWebRequest();
         if (www.isNetworkError || www.isHttpError)
         {
             Debug.Log(www.error);
+            www.Dispose();
             yield break;
         }
         var longStringFromFile = www.downloadHandler.text;
+        www.Dispose();
         Debug.Log("file :" + longStringFromFile);
         if (!string.IsNullOrEmpty(longStringFromFile))
         {
@@ -371,8 +377,15 @@ public class ImageDownloader : MonoBehaviour
 
         WWW www = new WWW(url);
         yield return www;
+        if (www.error != null)
+        {
+            Debug.Log("hata var hata " + www.error);
+            www.Dispose();
+            yield break;
+        }
 
         www.LoadImageIntoTexture(texture);
+        www.Dispose();
         if (textureNumber == 1)
         {
             promoteMain = texture;

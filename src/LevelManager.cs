@@ -547,6 +547,8 @@ public class LevelManager : MonoBehaviour
                 var imageTexture = new Texture2D(4, 4, TextureFormat.ARGB32, false);
                 if (www.texture.width == www.texture.height && www.texture.width == 8)
                 {
+                    Destroy(imageTexture);
+                    www.Dispose();
                     yield break;
                 }
                 www.LoadImageIntoTexture(imageTexture);
@@ -746,6 +748,7 @@ level.puzzleLevel == "washington1")
                             (float val) =>
                             {
                                 c.a = 1 - val/100;
+                                ggg.color = c;
                                 ggg.transform.localPosition = new Vector2(ggg.transform.localPosition.x,ggg.transform.localPosition.y-val);
                             }
                             ).setOnComplete(() =>
@@ -1111,6 +1114,7 @@ level.puzzleLevel == "washington1")
                 {
                     textobject.transform.SetParent(canvas.transform);
                     sizeDelta = new Vector2(val, val);
+                    textobject.GetComponent<RectTransform>().sizeDelta = sizeDelta;
                 }).setDelay(0.1f + 0.05f * i);
 
             LeanTween.move(textobject, go.transform.position, 0.35f).setEaseInQuad().
@@ -1482,6 +1486,7 @@ level.puzzleLevel == "washington1")
                 {
                     textobject.transform.SetParent(canvas.transform);
                     sizeDelta = new Vector2(val, val);
+                    textobject.GetComponent<RectTransform>().sizeDelta = sizeDelta;
                 });
 
             LeanTween.move(textobject, WordbagButtonposition, 0.35f).setEaseInQuad().
@@ -2405,13 +2410,13 @@ level.puzzleLevel == "washington1")
             ShuffleButton.enabled = true;
             ShopButton.enabled = true;
         }
-        float cg = extraWordPanel.GetComponent<CanvasGroup>().alpha;
+        CanvasGroup cg = extraWordPanel.GetComponent<CanvasGroup>();
         LeanTween.value(numbertofade, numbertofade1, 0.5f).setEase(ease).setOnUpdate(
                     (float val) =>
                     {
                         extraWordPanel.transform.localScale = new Vector2(val, val);
 
-                        cg = val;
+                        cg.alpha = val;
                     });
     }
 
@@ -2422,13 +2427,13 @@ level.puzzleLevel == "washington1")
         BackButton.enabled = true;
         ShuffleButton.enabled = true;
         ShopButton.enabled = true;
-        float cg = extraWordPanel.GetComponent<CanvasGroup>().alpha;
+        CanvasGroup cg = extraWordPanel.GetComponent<CanvasGroup>();
         LeanTween.value(1f, 0, 0.5f).setEaseInBack().setOnUpdate(
                     (float val) =>
                     {
                         extraWordPanel.transform.localScale = new Vector2(val, val);
 
-                        cg = val;
+                        cg.alpha = val;
                     });
     }
 

@@ -77,7 +77,7 @@ public class MainMenuButton : MonoBehaviour
                 SoundManager.instance.PlaySoundFx("lock");
                 LeanTween.rotateZ(lockImage, 720, 0.7f).setOnComplete(() =>
                 {
-                    
+                    lockImage.SetActive(false);
                 });
                 yield return new WaitForSeconds(1f);
                 bgImage.SetActive(true);

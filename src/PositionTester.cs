@@ -28,7 +28,7 @@ public class PositionTester : MonoBehaviour {
             var radius = rectToMove.rect.width / 2f;
 
 
-            LeanTween.move(gameObject, (Vector2) shopButton.transform.position - new Vector2(radius , radius ), 2);
+            LeanTween.move(gameObject, (Vector2) shopButton.transform.position - new Vector2(radius * canvasScale.x, radius * canvasScale.y), 2);
            
 
 

@@ -111,10 +111,11 @@ namespace LevelImporter
 
             LoadFromDisc(fileNameInputField.text);
 
+            System.Random random = new System.Random();
             int index = 0;
             foreach (Puzzle jpuzzle in jsonPuzzles)
             {
-                WordGame.Puzzle sp = wordPuzzles[index];
+                WordGame.Puzzle sp = index < wordPuzzles.Count ? wordPuzzles[index] : null;
     if (sp == null) { break; }
 
                 List<WordGame.PuzzleWord> PuzzleWords = new List<WordGame.PuzzleWord>();
@@ -141,7 +142,6 @@ namespace LevelImporter
                 string letters = sp.LettersInPuzzle;
 
                 char[] lettersarray = letters.ToCharArray();
-                System.Random random = new System.Random();
                 int n = lettersarray.Length;
                 while (n > 1)
                 {
@@ -214,6 +214,11 @@ namespace LevelImporter
 
             PuzzleList pl = JsonUtility.FromJson<PuzzleList>(lines[6]);
             jsonPuzzles = pl.puzzles;
+            if (jsonPuzzles.Count > 9 * puzzelNames.Count || jsonPuzzles.Count > 9 * colorNames.Count)
+            {
+                NewInfoText.text = "puzzle names or colors are less than one for each 9 puzzles";
+                return;
+            }
 
             int minvalue, maxvalue;
 
@@ -231,6 +236,7 @@ namespace LevelImporter
 
             var coverPuzzleCount = maxvalue / 54;
 
+            System.Random random = new System.Random();
             int index = 0;
             foreach (Puzzle jpuzzle in jsonPuzzles)
             {
@@ -268,7 +274,6 @@ namespace LevelImporter
                 string letters = newPuzzle.LettersInPuzzle;
 
                 char[] lettersarray = letters.ToCharArray();
-                System.Random random = new System.Random();
                 int n = lettersarray.Length;
                 while (n > 1)
                 {
@@ -324,6 +329,7 @@ namespace LevelImporter
             PuzzleList pl = JsonUtility.FromJson<PuzzleList>(lines[1]);
             jsonPuzzles = pl.puzzles;
 
+            System.Random random = new System.Random();
             int index = 0;
             foreach (Puzzle jpuzzle in jsonPuzzles)
             {
@@ -361,7 +367,6 @@ namespace LevelImporter
                 string letters = newPuzzle.LettersInPuzzle;
 
                 char[] lettersarray = letters.ToCharArray();
-                System.Random random = new System.Random();
                 int n = lettersarray.Length;
                 while (n > 1)
                 {
@@ -447,11 +452,17 @@ namespace LevelImporter
 
 
             LoadFromDisc(fileNameInputField.text);
+            if (jsonPuzzles.Count > 9 * puzzelNames.Count || jsonPuzzles.Count > 9 * colorNames.Count)
+            {
+                infoText.text = "puzzle names or colors are less than one for each 9 puzzles";
+                return;
+            }
 
             int minvalue = jsonPuzzles.OrderBy(a => a.puzzleOrderNumber).First().puzzleOrderNumber + value;
             int maxvalue = jsonPuzzles.OrderByDescending(a => a.puzzleOrderNumber).First().puzzleOrderNumber + value;
             var coverPuzzleCount = maxvalue / 54;
 
+            System.Random random = new System.Random();
             int index = 0;
             foreach (Puzzle jpuzzle in jsonPuzzles)
             {
@@ -488,7 +499,6 @@ namespace LevelImporter
                 string letters = newPuzzle.LettersInPuzzle;
 
                 char[] lettersarray = letters.ToCharArray();
-                System.Random random = new System.Random();
                 int n = lettersarray.Length;
                 while (n > 1)
                 {

@@ -35,5 +35,12 @@ namespace GoogleMobileAds.Api
             if (OnAdClosed != null)
                 OnAdClosed(this, EventArgs.Empty);
         }
+
+        // Releases the ad: it no longer loads, shows or calls its handlers.
+        public void Destroy()
+        {
+            loaded = false;
+            OnAdClosed = null;
+        }
     }
 }
