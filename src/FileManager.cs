@@ -24,7 +24,7 @@ public class FileManager : MonoBehaviour
     public IEnumerator Find4Words()
     {
 
-        string file1 = readFileIntoString("MergedAndFilteredWordList.txt").Replace("\r", "");
+        string file1 = readFileIntoString("MergedAndFilteredWordList.txt");
 
         List<string> linesfile1 = new List<string>(file1.Split('\n'));
         string filePath = Path.Combine(Application.persistentDataPath, "Word" + len + ".txt");
@@ -44,7 +44,7 @@ public class FileManager : MonoBehaviour
 
     public IEnumerator DeleteKesmeisatertiolanlarWords()
     {
-        string file1 = readFileIntoString("MergedList.txt").Replace("\r", "").Replace("â", "a").Replace("î", "i").Replace("'", "");
+        string file1 = readFileIntoString("MergedList.txt").Replace("â", "a").Replace("î", "i").Replace("'", "");
         List<string> linesfile1 = new List<string>(file1.Split('\n')).Distinct().ToList();
         string filePath = Path.Combine(Application.persistentDataPath, "MergedAndFilteredWordList.txt");
 
@@ -62,7 +62,7 @@ public class FileManager : MonoBehaviour
     {
         Debug.Log("Start...");
         string file1 = readFileIntoString(filenamefrom);
-        string file2 = readFileIntoString("MergedAndFilteredWordList.txt").Replace("\r", "");
+        string file2 = readFileIntoString("MergedAndFilteredWordList.txt");
         List<string> added = new List<string>();
 
         List<string> linesfile1 = new List<string>(file1.Split('\r','\n'));
@@ -212,7 +212,7 @@ public class FileManager : MonoBehaviour
         {
             Debug.Log("filePath " + filePath);
 
-            string file = File.ReadAllText(filePath);
+            string file = File.ReadAllText(filePath).Replace("\r", "");
             return file;
         }
         else
