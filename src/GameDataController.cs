@@ -714,7 +714,7 @@ void Awake()
         }
         if (adsno == 2)
         {
-            return RemoteConfigController.interstitial_ads_begin > (int)instance.highestPuzzleIndex;
+            return RemoteConfigController.interstitial_ads_begin > instance.highestPuzzleIndex;
         }
 
         return false;

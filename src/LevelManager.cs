@@ -671,7 +671,7 @@ level.puzzleLevel == "washington1")
         }
         else
         {
-            AnalyticsEvent.LevelStart((int)GameDataController.instance.currentPuzzleIndex + 1);
+            AnalyticsEvent.LevelStart(GameDataController.instance.currentPuzzleIndex + 1);
             WatchButtonController.instance.ResetTresholdValuesForHighlightHintButton();
             WatchButtonController.instance.ResetTresholdValuesForWatchButtonForNewLevel();
 
@@ -1682,9 +1682,9 @@ level.puzzleLevel == "washington1")
 
     public IEnumerator setCurrentCreditForHint()
     {
-        int uiCredit = (int)GameDataController.instance.credit;
+        int uiCredit = GameDataController.instance.credit;
         GameDataController.instance.credit -= RemoteConfigController.RandomHintCost;
-        int currentCredit = (int)GameDataController.instance.credit;
+        int currentCredit = GameDataController.instance.credit;
         yield return null;
         ShopButton.GetComponentInChildren<Image>().gameObject.transform.localScale = Vector2.one;
 
@@ -1752,7 +1752,7 @@ level.puzzleLevel == "washington1")
             }
             else
             {
-                anchorminy = (float)AdsController.instance.bannerheight / (float)dpHeight;
+                anchorminy = (float)AdsController.instance.bannerheight / dpHeight;
 
             }
         }
@@ -1805,7 +1805,7 @@ level.puzzleLevel == "washington1")
             }
             else
             {
-                GameDataController.instance.willOpenSubLevel = GameDataController.instance.puzzleList[(int)GameDataController.instance.currentPuzzleIndex].puzzleLevel;
+                GameDataController.instance.willOpenSubLevel = GameDataController.instance.puzzleList[GameDataController.instance.currentPuzzleIndex].puzzleLevel;
                 GameManager.instance.OpenMainLevelPanel();
 
                 StartCoroutine(clearGrid());
@@ -2001,7 +2001,7 @@ level.puzzleLevel == "washington1")
         else if (puzzleType == PuzzleType.RegularPuzzle)
         {
 
-            AnalyticsEvent.LevelComplete((int)GameDataController.instance.currentPuzzleIndex + 1);
+            AnalyticsEvent.LevelComplete(GameDataController.instance.currentPuzzleIndex + 1);
             GameDataController.instance.ResetPuzzleState();
             StartCoroutine(OpenFinishLevel());
         }
@@ -2017,9 +2017,9 @@ level.puzzleLevel == "washington1")
         }
         else
         {
-            score = GameDataController.instance.puzzleList[(int)GameDataController.instance.currentPuzzleIndex].score();
+            score = GameDataController.instance.puzzleList[GameDataController.instance.currentPuzzleIndex].score();
         }
-        int fromscore = (int)GameDataController.instance.score;
+        int fromscore = GameDataController.instance.score;
         int toscore = fromscore + score;
         SoundManager.instance.PlayIncreasePoint(1.0f);
         LeanTween.value(fromscore, toscore, 1f).setOnUpdate(

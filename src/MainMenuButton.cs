@@ -219,7 +219,7 @@ public class MainMenuButton : MonoBehaviour
             locked = true;
         }
 
-        per = (float)finishedPuzzleCount / (float)totalPuzzleCount;
+        per = (float)finishedPuzzleCount / totalPuzzleCount;
 
     }
 }

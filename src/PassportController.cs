@@ -45,7 +45,7 @@ public class PassportController : MonoBehaviour
             if (!cities.Contains(GameDataController.instance.puzzleList[i].puzzleUpperLevel))
                 cities.Add(GameDataController.instance.puzzleList[i].puzzleUpperLevel);
         }
-        openedcityindex += (int)GameDataController.instance.highestPuzzleIndex / 54;
+        openedcityindex += GameDataController.instance.highestPuzzleIndex / 54;
     }
 
     public IEnumerator Animate(string city)
