@@ -212,8 +212,7 @@ public class FileManager : MonoBehaviour
         {
             Debug.Log("filePath " + filePath);
 
-            string file = File.ReadAllText(filePath).Replace("\r", "");
-            return file;
+            return File.ReadAllText(filePath).Replace("\r", "");
         }
         else
         {

@@ -770,7 +770,6 @@ void Awake()
     void SetRepeatNotification()
     {
        
-        DateTime now = DateTime.Today;
         DateTime closestSaturday = GetClosestSaturday();
         TimeSpan ts = closestSaturday - DateTime.Now;
 
@@ -852,7 +851,6 @@ void Awake()
     {
 
         string message = string.Empty;
-        DateTime now = DateTime.Today;
         DateTime nextTime = GetNextNotificationTime();
         TimeSpan ts = nextTime - DateTime.Now;
 

@@ -188,8 +188,7 @@ public class ImageDownloader : MonoBehaviour
                 app1Name = lines[0];
                 app2Name = lines[1];
                 app3Name = lines[2];
-                bool isBCOU = int.TryParse(lines[3], out bannerCount);
-                if (!isBCOU)
+                if (!int.TryParse(lines[3], out bannerCount))
                 {
                     Debug.Log(lines[3]);
                     yield break;
@@ -197,8 +196,7 @@ public class ImageDownloader : MonoBehaviour
                 Debug.Log("banner count " + bannerCount);
                 if (bannerCount > 0)
                 {
-                    bool isBDU = float.TryParse(lines[4], out bannerDuration);
-                    if (!isBDU)
+                    if (!float.TryParse(lines[4], out bannerDuration))
                     {
                         yield break;
                     }
@@ -263,8 +261,7 @@ public class ImageDownloader : MonoBehaviour
             }
             if (lines.Count > 1)
             {
-                bool isPF = int.TryParse(lines[0], out promoteCode);
-                if (isPF)
+                if (int.TryParse(lines[0], out promoteCode))
                 {
                     isShownDialogImage = checkPromoteNumber(promoteCode);
                 }

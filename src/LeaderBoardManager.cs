@@ -62,11 +62,9 @@ public class LeaderBoardManager : MonoBehaviour
 
     public void ReportScore(long score)
     {
-        string leaderboardId = string.Empty;
-        leaderboardId = LeaderboardIdForAndroid;
         if (Social.localUser.authenticated)
         {
-            Social.ReportScore(score, leaderboardId, (bool success) => {
+            Social.ReportScore(score, LeaderboardIdForAndroid, (bool success) => {
                 if (success)
                 {
                     Debug.Log("Update Score Success");

@@ -385,17 +385,16 @@ public class LevelManager : MonoBehaviour
 
             int cellcount = Mathf.Min(randomCells.Count, MultiHintController.instance.OpenCellCount);
             Debug.Log(cellcount);
-            List<Image> randomcellstemp = randomCells;
             while (cellcount > 0)
             {
 
 
-                int index = UnityEngine.Random.Range(0, randomcellstemp.Count);
-                Image hintCell = randomcellstemp[index];
+                int index = UnityEngine.Random.Range(0, randomCells.Count);
+                Image hintCell = randomCells[index];
 
                 GameDataController.instance.HintWordIndexes.Add(hintCell.GetComponent<GridCellController>().wordIndex);
                 GameDataController.instance.HintWordCharcterIndexes.Add(hintCell.GetComponent<GridCellController>().charIndex);
-                randomcellstemp.RemoveAt(index);
+                randomCells.RemoveAt(index);
                 SoundManager.instance.PlaySoundFx("hintletterappear");
                 hintCell.transform.localScale = Vector2.one;
                 LeanTween.scale(hintCell.gameObject, new Vector2(1.2f, 1.2f), 0.1f).setLoopPingPong(1).

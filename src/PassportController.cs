@@ -284,12 +284,6 @@ public class PassportController : MonoBehaviour
     public string GetFormattedDate(string city)
     {
         var now = DateTime.Now;
-        var newformat_2 = now.ToString("d MMM",
-            CultureInfo.CreateSpecificCulture("en-US"));
-        var newformat_3 = now.ToString("d-MMM-yyyy",
-            CultureInfo.CreateSpecificCulture("en-US"));
-        var newformat_4 = now.ToString("MM-dd-yyyy",
-            CultureInfo.CreateSpecificCulture("en-US"));
 
         var newformat_5 = now.ToString("d MMM         yyyy",
             CultureInfo.CreateSpecificCulture("en-US"));
