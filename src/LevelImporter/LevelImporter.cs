@@ -163,10 +163,10 @@ namespace LevelImporter
 
         public void RenameDailyPuzzles()
         {
-            int puzzleStartNo2 = 1;
+            int puzzleNo = 1;
             foreach (WordGame.Puzzle p in wordPuzzles)
             {
-                puzzleStartNo2++;
+                puzzleNo++;
             }
 
         }
@@ -279,9 +279,9 @@ namespace LevelImporter
                 {
                     n--;
                     int k = random.Next(n + 1);
-                    char value2 = lettersarray[k];
+                    char letter = lettersarray[k];
                     lettersarray[k] = lettersarray[n];
-                    lettersarray[n] = value2;
+                    lettersarray[n] = letter;
                 }
                 string newletters = new string(lettersarray);
                 newPuzzle.LettersInPuzzle = newletters;
@@ -372,9 +372,9 @@ namespace LevelImporter
                 {
                     n--;
                     int k = random.Next(n + 1);
-                    char value2 = lettersarray[k];
+                    char letter = lettersarray[k];
                     lettersarray[k] = lettersarray[n];
-                    lettersarray[n] = value2;
+                    lettersarray[n] = letter;
                 }
                 string newletters = new string(lettersarray);
                 newPuzzle.LettersInPuzzle = newletters;
@@ -504,9 +504,9 @@ namespace LevelImporter
                 {
                     n--;
                     int k = random.Next(n + 1);
-                    char value2 = lettersarray[k];
+                    char letter = lettersarray[k];
                     lettersarray[k] = lettersarray[n];
-                    lettersarray[n] = value2;
+                    lettersarray[n] = letter;
                 }
                 string newletters = new string(lettersarray);
                 newPuzzle.LettersInPuzzle = newletters;
@@ -550,9 +550,9 @@ namespace LevelImporter
 
             var hepsi = dic.Split(new[] { "\r", "\n", "," }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
-            var hepsi2 = hepsi.Distinct().ToList();
+            var farkli = hepsi.Distinct().ToList();
 
-            Debug.Log(hepsi2.Count);
+            Debug.Log(farkli.Count);
 
             string path2 = Path.Combine(Application.persistentDataPath, "OlmayanKelimeler.txt");
             TextWriter tw = new StreamWriter(path2);
@@ -573,7 +573,7 @@ namespace LevelImporter
 
             List<string> olmayanlar = new List<string>();
 
-            foreach (var item in hepsi2)
+            foreach (var item in farkli)
             {
                 if (!mydic.ContainsKey(item))
                 {
@@ -634,16 +634,16 @@ namespace LevelImporter
         {
             Debug.Log("Start...");
 
-            var word_word = new List<string>();
+            var allWords = new List<string>();
             foreach (var p in FindObjectOfType<PuzzleTester>().AllPuzzles)
             {
-                word_word.AddRange(p.PuzzleWords.Select(a => a.word));
+                allWords.AddRange(p.PuzzleWords.Select(a => a.word));
             }
 
-            var farkli = word_word.Distinct().ToList();
+            var farkli = allWords.Distinct().ToList();
 
-            string path2 = Path.Combine(Application.persistentDataPath, "sondortsehirolmayanlar.txt");
-            TextWriter tw = new StreamWriter(path2);
+            string path = Path.Combine(Application.persistentDataPath, "sondortsehirolmayanlar.txt");
+            TextWriter tw = new StreamWriter(path);
 
             var d = Resources.Load<TextAsset>("Config/tdksozluk");
             var tdk = JsonUtility.FromJson<TDKSozluk>(d.text);
