@@ -146,24 +146,24 @@ void Awake()
 
     public int checkIsLevelFinished()
     {
-        int currentLevelIndex = currentPuzzleIndex + 1;
+        int nextPuzzleIndex = currentPuzzleIndex + 1;
 
-        if (currentLevelIndex == puzzleList.Count)
+        if (nextPuzzleIndex == puzzleList.Count)
         {
             willOpenUpperLevel = puzzleList[puzzleList.Count - 1].puzzleUpperLevel;
             return -1;
         }
-        if (puzzleList[currentLevelIndex].puzzleLevel != puzzleList[currentPuzzleIndex].puzzleLevel &&
-            puzzleList[currentLevelIndex].puzzleUpperLevel == puzzleList[currentPuzzleIndex].puzzleUpperLevel)
+        if (puzzleList[nextPuzzleIndex].puzzleLevel != puzzleList[currentPuzzleIndex].puzzleLevel &&
+            puzzleList[nextPuzzleIndex].puzzleUpperLevel == puzzleList[currentPuzzleIndex].puzzleUpperLevel)
         {
-            willOpenSubLevel = instance.puzzleList[currentLevelIndex].puzzleLevel;
+            willOpenSubLevel = instance.puzzleList[nextPuzzleIndex].puzzleLevel;
             return -2;
         }
 
-        if (puzzleList[currentLevelIndex].puzzleLevel != puzzleList[currentPuzzleIndex].puzzleLevel &&
-            puzzleList[currentLevelIndex].puzzleUpperLevel != puzzleList[currentPuzzleIndex].puzzleUpperLevel)
+        if (puzzleList[nextPuzzleIndex].puzzleLevel != puzzleList[currentPuzzleIndex].puzzleLevel &&
+            puzzleList[nextPuzzleIndex].puzzleUpperLevel != puzzleList[currentPuzzleIndex].puzzleUpperLevel)
         {
-            willOpenSubLevel = instance.puzzleList[currentLevelIndex].puzzleLevel;
+            willOpenSubLevel = instance.puzzleList[nextPuzzleIndex].puzzleLevel;
             willOpenUpperLevel = puzzleList[currentPuzzleIndex].puzzleUpperLevel;
             return -3;
         }
@@ -173,25 +173,25 @@ void Awake()
 
    public  int checkIsLevelFinishedForNext()
    {
-        int currentLevelIndex = currentPuzzleIndex - 1;
+        int previousPuzzleIndex = currentPuzzleIndex - 1;
 
         if (currentPuzzleIndex == -1)
         {
             willOpenUpperLevel = puzzleList[puzzleList.Count - 1].puzzleUpperLevel;
             return -1;
         }
-        if (puzzleList[currentLevelIndex].puzzleLevel != puzzleList[currentPuzzleIndex].puzzleLevel &&
-            puzzleList[currentLevelIndex].puzzleUpperLevel == puzzleList[currentPuzzleIndex].puzzleUpperLevel)
+        if (puzzleList[previousPuzzleIndex].puzzleLevel != puzzleList[currentPuzzleIndex].puzzleLevel &&
+            puzzleList[previousPuzzleIndex].puzzleUpperLevel == puzzleList[currentPuzzleIndex].puzzleUpperLevel)
         {
             willOpenSubLevel = instance.puzzleList[currentPuzzleIndex].puzzleLevel;
             return -2;
         }
 
-        if (puzzleList[currentLevelIndex].puzzleLevel != puzzleList[currentPuzzleIndex].puzzleLevel &&
-            puzzleList[currentLevelIndex].puzzleUpperLevel != puzzleList[currentPuzzleIndex].puzzleUpperLevel)
+        if (puzzleList[previousPuzzleIndex].puzzleLevel != puzzleList[currentPuzzleIndex].puzzleLevel &&
+            puzzleList[previousPuzzleIndex].puzzleUpperLevel != puzzleList[currentPuzzleIndex].puzzleUpperLevel)
         {
             willOpenSubLevel = instance.puzzleList[currentPuzzleIndex].puzzleLevel;
-            willOpenUpperLevel = puzzleList[currentLevelIndex].puzzleUpperLevel;
+            willOpenUpperLevel = puzzleList[previousPuzzleIndex].puzzleUpperLevel;
             return -3;
         }
         return 0;

@@ -311,15 +311,15 @@ public class GameManager : MonoBehaviour
 
         isMainLevelPanelOpened = false;
         List<Puzzle> puzzles = GameDataController.instance.getPuzzles(puzzleLevelName);
-        float c = 0.1f;
+        float delay = 0.1f;
         headerText.text = puzzles[0].puzzleName.Substring(0,puzzles[0].puzzleName.Length-2);
         foreach (Puzzle puzzle in puzzles)
         {
             GameObject puzzleButton = GameObject.Instantiate(PuzzleButtonPrefab);
             puzzleButton.transform.SetParent(GridLayout.transform,false);
             puzzleButton.GetComponent<PuzzleButton>().ClearRadialLayout(puzzle);
-            c = c + .05f;
-            puzzleButton.GetComponent<PuzzleButton>().setUp(puzzle, c);
+            delay = delay + .05f;
+            puzzleButton.GetComponent<PuzzleButton>().setUp(puzzle, delay);
         }
     }
 
@@ -413,11 +413,11 @@ public class GameManager : MonoBehaviour
         bg.localScale = Vector2.zero;
         BonusWordInformPanel.gameObject.transform.localScale = Vector2.one;
 
-        Color h = BonusWordInformPanel.GetComponent<Image>().color;
+        Color color = BonusWordInformPanel.GetComponent<Image>().color;
         BonusWordInformPanel.gameObject.SetActive(true);
         LeanTween.value(0f, 0.5f, 0.4f).setOnUpdate(val =>
         {
-            BonusWordInformPanel.GetComponent<Image>().color = new Color(h.r, h.g, h.b, val);
+            BonusWordInformPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.b, val);
         });
 
         LeanTween.value(0f, 1f, 0.4f).setOnUpdate(val =>
@@ -436,10 +436,10 @@ public class GameManager : MonoBehaviour
 
         Transform bg = BonusWordInformPanel.transform.Find("BG");
 
-        Color h = BonusWordInformPanel.GetComponent<Image>().color;
+        Color color = BonusWordInformPanel.GetComponent<Image>().color;
         LeanTween.value(0.5f, 0f, 0.4f).setOnUpdate(val =>
         {
-            BonusWordInformPanel.GetComponent<Image>().color = new Color(h.r, h.g, h.b, val);
+            BonusWordInformPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.b, val);
         });
 
         LeanTween.value(1f, 0f, 0.4f).setOnUpdate(val =>
@@ -460,11 +460,11 @@ public class GameManager : MonoBehaviour
         bg.localScale = Vector2.zero;
         ExtraWordInformPanel.gameObject.transform.localScale = Vector2.one;
 
-        Color h = ExtraWordInformPanel.GetComponent<Image>().color;
+        Color color = ExtraWordInformPanel.GetComponent<Image>().color;
         ExtraWordInformPanel.gameObject.SetActive(true);
         LeanTween.value(0f, 0.5f, 0.4f).setOnUpdate(val =>
         {
-            ExtraWordInformPanel.GetComponent<Image>().color = new Color(h.r, h.g, h.b, val);
+            ExtraWordInformPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.b, val);
         });
 
         LeanTween.value(0f, 1f, 0.4f).setOnUpdate(val =>
@@ -483,10 +483,10 @@ public class GameManager : MonoBehaviour
 
         Transform bg = ExtraWordInformPanel.transform.Find("BG");
 
-        Color h = ExtraWordInformPanel.GetComponent<Image>().color;
+        Color color = ExtraWordInformPanel.GetComponent<Image>().color;
         LeanTween.value(0.5f, 0f, 0.4f).setOnUpdate(val =>
         {
-            ExtraWordInformPanel.GetComponent<Image>().color = new Color(h.r, h.g, h.b, val);
+            ExtraWordInformPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.b, val);
         });
 
         LeanTween.value(1f, 0f, 0.4f).setOnUpdate(val =>
@@ -505,12 +505,12 @@ public class GameManager : MonoBehaviour
         bg.localScale = Vector2.zero;
         SecondLevelInfoPanel.gameObject.transform.localScale = Vector2.one;
 
-        Color h = SecondLevelInfoPanel.GetComponent<Image>().color;
+        Color color = SecondLevelInfoPanel.GetComponent<Image>().color;
         SecondLevelInfoPanel.gameObject.SetActive(true);
         LeanTween.value(0f, 0.5f, 0.4f).setOnUpdate(val =>
         {
             instance.backButtonDisabled = true;
-            SecondLevelInfoPanel.GetComponent<Image>().color = new Color(h.r, h.g, h.b, val);
+            SecondLevelInfoPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.b, val);
         });
 
         LeanTween.value(0f, 1f, 0.4f).setOnUpdate(val =>
@@ -527,10 +527,10 @@ public class GameManager : MonoBehaviour
         instance.backButtonDisabled = false;
         Transform bg = SecondLevelInfoPanel.transform.Find("BG");
 
-        Color h = SecondLevelInfoPanel.GetComponent<Image>().color;
+        Color color = SecondLevelInfoPanel.GetComponent<Image>().color;
         LeanTween.value(0.5f, 0f, 0.4f).setOnUpdate(val =>
         {
-            SecondLevelInfoPanel.GetComponent<Image>().color = new Color(h.r, h.g, h.b, val);
+            SecondLevelInfoPanel.GetComponent<Image>().color = new Color(color.r, color.g, color.b, val);
         });
 
         LeanTween.value(1f, 0f, 0.4f).setOnUpdate(val =>

@@ -7,7 +7,7 @@ public class GridCellClickController : MonoBehaviour
 {
     public static GridCellClickController instance = null;
     public GridCellController gcc;
-    const float V = 0.01f;
+    const float ResistanceEpsilon = 0.01f;
     public float Resistance;
     public float Resistance1;
     public float Resistance2;
@@ -34,10 +34,10 @@ public class GridCellClickController : MonoBehaviour
 
     void CalculateResistance()
     {
-        if (Math.Abs(Resistance) < V)
+        if (Math.Abs(Resistance) < ResistanceEpsilon)
         {
-            Vector3 tlv = gcc.GetComponentInParent<Canvas>().transform.localScale;
-            Resistance = gcc.gameObject.GetComponent<RectTransform>().rect.width * tlv.x;
+            Vector3 canvasScale = gcc.GetComponentInParent<Canvas>().transform.localScale;
+            Resistance = gcc.gameObject.GetComponent<RectTransform>().rect.width * canvasScale.x;
             Resistance1 = Resistance * 1.1f;
         }
     }

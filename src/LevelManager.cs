@@ -741,18 +741,18 @@ level.puzzleLevel == "washington1")
 
                     if(GridCellObjects[i, j].transform.localScale.x == 1)
                     {
-                        Image ggg = GridCellObjects[i, j];
-                        Color c = ggg.color;
+                        Image cell = GridCellObjects[i, j];
+                        Color c = cell.color;
                         LeanTween.value(0, 100, 0.2f).setEaseInCirc().setOnUpdate(
                             (float val) =>
                             {
                                 c.a = 1 - val/100;
-                                ggg.color = c;
-                                ggg.transform.localPosition = new Vector2(ggg.transform.localPosition.x,ggg.transform.localPosition.y-val);
+                                cell.color = c;
+                                cell.transform.localPosition = new Vector2(cell.transform.localPosition.x,cell.transform.localPosition.y-val);
                             }
                             ).setOnComplete(() =>
                             {
-                                ggg.transform.localScale = Vector2.zero;
+                                cell.transform.localScale = Vector2.zero;
                             });
                     }
                 }
@@ -800,19 +800,19 @@ level.puzzleLevel == "washington1")
         int wordi = 0;
         foreach (WordGame.PuzzleWord word in level.PuzzleWords)
         {
-            int wordindex = 0;
+            int charIndex = 0;
             {
                 if (word.isHorizontal)
                 {
                     for (int i = word.startColumn; i < word.word.Length + word.startColumn; i++)
                     {
                         LeanTween.scale(GridCellObjects[word.startRow, i].gameObject, Vector2.one, 0.25f);
-                        if (wordindex == 0)
+                        if (charIndex == 0)
                         {
                             GridCellObjects[word.startRow, i].gameObject.GetComponent<GridCellController>().isFirstLetterOfWord = true;
                             GridCellObjects[word.startRow, i].gameObject.GetComponent<GridCellController>().HorizontalWord = word.word;
                         }
-                        GridCellObjects[word.startRow, i].gameObject.GetComponent<GridCellController>().charIndex = wordindex;
+                        GridCellObjects[word.startRow, i].gameObject.GetComponent<GridCellController>().charIndex = charIndex;
                         GridCellObjects[word.startRow, i].gameObject.GetComponent<GridCellController>().wordIndex = wordi;
 
 
@@ -821,11 +821,11 @@ level.puzzleLevel == "washington1")
                             Image coin = Instantiate(CoinImage);
                             coin.name = "coin";
                             coin.transform.SetParent(GridCellObjects[word.startRow, i].transform, false);
-                            GridCellObjects[word.startRow, i].gameObject.GetComponentInChildren<Text>().text = word.word[wordindex++].ToString();
+                            GridCellObjects[word.startRow, i].gameObject.GetComponentInChildren<Text>().text = word.word[charIndex++].ToString();
                         }
                         else
                         {
-                            GridCellObjects[word.startRow, i].gameObject.GetComponentInChildren<Text>().text = word.word[wordindex++].ToString();
+                            GridCellObjects[word.startRow, i].gameObject.GetComponentInChildren<Text>().text = word.word[charIndex++].ToString();
                         }
                     }
                 }
@@ -834,12 +834,12 @@ level.puzzleLevel == "washington1")
                     for (int i = word.startRow; i < word.word.Length + word.startRow; i++)
                     {
                         LeanTween.scale(GridCellObjects[i, word.startColumn].gameObject, Vector2.one, 0.25f);
-                        if (wordindex == 0)
+                        if (charIndex == 0)
                         {
                             GridCellObjects[i, word.startColumn].gameObject.GetComponent<GridCellController>().isFirstLetterOfWord = true;
                             GridCellObjects[i, word.startColumn].gameObject.GetComponent<GridCellController>().VerticalWord = word.word;
                         }
-                        GridCellObjects[i, word.startColumn].gameObject.GetComponent<GridCellController>().charIndex = wordindex;
+                        GridCellObjects[i, word.startColumn].gameObject.GetComponent<GridCellController>().charIndex = charIndex;
                         GridCellObjects[i, word.startColumn].gameObject.GetComponent<GridCellController>().wordIndex = wordi;
 
                         if (word.isBonusWord && GameDataController.instance.highestPuzzleIndex == GameDataController.instance.currentPuzzleIndex)
@@ -847,11 +847,11 @@ level.puzzleLevel == "washington1")
                             Image coin = Instantiate(CoinImage);
                             coin.name = "coin";
                             coin.transform.SetParent(GridCellObjects[i, word.startColumn].transform, false);
-                            GridCellObjects[i, word.startColumn].gameObject.GetComponentInChildren<Text>().text = word.word[wordindex++].ToString();
+                            GridCellObjects[i, word.startColumn].gameObject.GetComponentInChildren<Text>().text = word.word[charIndex++].ToString();
                         }
                         else
                         {
-                            GridCellObjects[i, word.startColumn].gameObject.GetComponentInChildren<Text>().text = word.word[wordindex++].ToString();
+                            GridCellObjects[i, word.startColumn].gameObject.GetComponentInChildren<Text>().text = word.word[charIndex++].ToString();
                         }
 
                     }
@@ -861,7 +861,7 @@ level.puzzleLevel == "washington1")
             {
                 GameManager.instance.OpenBonusWordInformPanel();
             }
-            wordindex = 0;
+            charIndex = 0;
             wordi++;
             yield return null;
         }

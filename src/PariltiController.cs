@@ -37,9 +37,9 @@ public class PariltiController : MonoBehaviour
             });
             LeanTween.rotateAroundLocal(glow, Vector3.forward, UnityEngine.Random.Range(30, 60), 1f).setEaseOutBack();
 
-            if (++k > 6)
+            if (++glowCount > 6)
             {
-                k = 0;
+                glowCount = 0;
                 yield return new WaitForSeconds(UnityEngine.Random.Range(4.5f, 5f));
             }
             else
@@ -57,7 +57,7 @@ public class PariltiController : MonoBehaviour
 
     }
 
-    int k = 0;
+    int glowCount = 0;
 
     void OnEnable()
 
