@@ -38,9 +38,9 @@ public class MultiHintController : MonoBehaviour
     public static IEnumerator TakeCreditForHint(int cost)
     {
         Button shopButton = LevelManager.instance.ShopButton;
-        int uiCredit = (int)GameDataController.instance.credit;
+        int uiCredit = GameDataController.instance.credit;
         GameDataController.instance.credit -= cost;
-        int currentCredit = (int)GameDataController.instance.credit;
+        int currentCredit = GameDataController.instance.credit;
         GameDataController.instance.SaveCredit();
         yield return null;
         LeanTween.value(uiCredit, currentCredit, 0.5f).setOnUpdate((float val) =>
